@@ -1,0 +1,8 @@
+using MessageDispatcherUtility = com.ootii.Messages.MessageDispatcherUtility;
+
+/// <summary>
+/// Has no members, so adding it to an object changes no behaviour.
+/// </summary>
+public class AchievementTest : UnityEngine.MonoBehaviour  {
+	
+}

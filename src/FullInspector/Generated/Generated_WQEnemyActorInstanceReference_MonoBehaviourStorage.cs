@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace FullInspector.Generated {
+    /// <summary>
+    /// The empty menu path hides this storage from Unity's Add Component menu.
+    /// </summary>
+    [AddComponentMenu("")]
+    public class Generated_WQEnemyActorInstanceReference_MonoBehaviourStorage
+        : fiPropertyDrawerMonoBehaviorContainer<WQEnemyActorInstanceReference> {
+    }
+}

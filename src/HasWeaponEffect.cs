@@ -1,0 +1,7 @@
+/// <summary>
+/// Implemented by objects that can return a WeaponEffect.
+/// </summary>
+public interface HasWeaponEffect
+{
+    WeaponEffect GetWeaponEffect();
+}

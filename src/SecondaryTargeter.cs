@@ -1,0 +1,7 @@
+public class SecondaryTargeter
+{
+    /// <summary>
+    /// This type holds no state and no behaviour.
+    /// </summary>
+    public SecondaryTargeter() { }
+}
