@@ -1,4 +1,3 @@
-using MessageDispatcherUtility = com.ootii.Messages.MessageDispatcherUtility;
 
 /// <summary>
 /// Has no members, so adding it to an object changes no behaviour.

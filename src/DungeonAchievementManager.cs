@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using MessageDispatcherUtility = com.ootii.Messages.MessageDispatcherUtility;
 
 /// <summary>
 /// Turns dungeon combat and surface messages into achievement progress messages, tracking only

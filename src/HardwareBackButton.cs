@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Android's back key: each press goes to the newest listener only.
+/// </summary>
+public class HardwareBackButton : Singleton<HardwareBackButton>
+{
+    private readonly List<Action> m_listeners = new List<Action>();
+
+    public static void AddListener( Action listener )
+    {
+        Instance.m_listeners.Add( listener );
+    }
+
+    public static void RemoveListener( Action listener )
+    {
+        Instance.m_listeners.Remove( listener );
+    }
+
+    public static void ClearListeners()
+    {
+        Instance.m_listeners.Clear();
+    }
+
+    private void Update()
+    {
+        if( Input.GetKeyDown( KeyCode.Escape ) && m_listeners.Count > 0 )
+        {
+            m_listeners[m_listeners.Count - 1]();
+        }
+    }
+}
