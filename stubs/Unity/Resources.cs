@@ -3,7 +3,8 @@
 // file is a JSON GameObject hierarchy ({"name", "active", "components": [{"type", "fields"}],
 // "children"}); a ".asset" file is a JSON ScriptableObject ({"type", "fields"}); any other file is an
 // art placeholder (Sprite, Texture2D, ...) with its name. In "fields", a UnityEngine.Object field takes
-// a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root).
+// a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root); a plain
+// object value may name a derived class in "$type", as FullInspector's serializer writes it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,7 +130,7 @@ namespace UnityEngine
 
         static void SetFields(object target, JsonElement fields, List<Action<GameObject>> pending)
         {
-            foreach (JsonProperty p in fields.EnumerateObject())
+            foreach (JsonProperty p in fields.EnumerateObject().Where(p => p.Name != "$type"))
             {
                 FieldInfo f = Object.AllFields(target.GetType()).FirstOrDefault(x => x.Name == p.Name);
                 if (f == null) throw new InvalidOperationException("No field " + p.Name + " on " + target.GetType());
@@ -177,7 +178,7 @@ namespace UnityEngine
                 foreach (JsonElement e in v.EnumerateArray()) list.Add(Convert(e, type.GetGenericArguments()[0], pending));
                 return list;
             }
-            object obj = Activator.CreateInstance(type, true);
+            object obj = Activator.CreateInstance(v.TryGetProperty("$type", out JsonElement t) ? FindType(t.GetString()) : type, true);
             SetFields(obj, v, pending);
             return obj;
         }
