@@ -122,6 +122,8 @@ namespace UnityEngine
         public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor; } }
         public static bool isPlaying { get { return true; } }
         public static string version { get { return "1.0"; } }
+        /// <summary>The device opens the link in its browser; logged for the host to read.</summary>
+        public static void OpenURL(string url) { Debug.Log("[device] open URL " + url); }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }

@@ -77,6 +77,11 @@ namespace UnityEngine.UI
             if (isActiveAndEnabled && interactable) onClick.Invoke();
         }
     }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+    }
 }
 
 namespace UnityEngine.EventSystems

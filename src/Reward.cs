@@ -1,0 +1,6 @@
+/// <summary>
+/// A reward an arena wave gives.
+/// </summary>
+public class Reward
+{
+}

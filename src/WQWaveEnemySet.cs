@@ -1,0 +1,6 @@
+/// <summary>
+/// One wave of enemies an arena sends in.
+/// </summary>
+public class WQWaveEnemySet
+{
+}
