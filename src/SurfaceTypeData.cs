@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A kind of surface a tile can hold.
+/// </summary>
+public class SurfaceTypeData : ScriptableObject
+{
+}
