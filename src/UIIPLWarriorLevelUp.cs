@@ -45,7 +45,7 @@ public class UIIPLWarriorLevelUp : InventoryBasePanel
 		m_level.text = I2.Loc.LocalizationManager.GetTermTranslation(LEVEL_LOCID) + ' ' + warrior.Warrior.Attributes.Level;
 		m_effect.text = entry.BoostDisplayString;
 		m_portrait.sprite = warrior.Warrior.Class.UiSprite;
-		m_healthBar.value = warrior.Warrior.Attributes.HitPoints / warrior.Warrior.Attributes.MaxHitPoints;
+		m_healthBar.value = (float)warrior.Warrior.Attributes.HitPoints / warrior.Warrior.Attributes.MaxHitPoints;
 
 		m_onButtonTapped = onButtonTapped;
 

@@ -68,7 +68,7 @@ public class WQWarriorInjury
 	/// </summary>
 	public void HandleDungeonCompleted(DungeonGameplayEndData.DungeonResult result)
 	{
-		if(result == DungeonGameplayEndData.DungeonResult.Victory && m_data.HealAfterNumSuccessfulQuests)
+		if(result == DungeonGameplayEndData.DungeonResult.Success && m_data.HealAfterNumSuccessfulQuests)
 		{
 			m_successfulDungeonCompletions++;
 		}

@@ -214,8 +214,8 @@ public class WQWarriorLevelUpTable : BaseScriptableObject
 			case BoostType.ItemSlot:
 				return warriorData.Attributes.NumItemSlots >= 8;
             case BoostType.HitPoints:
-                // Checks current hit points, not the maximum.
-                return warriorData.Attributes.HitPoints >= 100;
+                // Checks the maximum, which the boost raises, not current hit points.
+                return warriorData.Attributes.MaxHitPoints >= 100;
             case BoostType.Strength:
                 return warriorData.Attributes.Strength >= 10;
             case BoostType.Dexterity:

@@ -2,8 +2,9 @@
 // Resources folder (copied beside the program). Plain forms: text files are TextAssets; a ".prefab"
 // file is a JSON GameObject hierarchy ({"name", "active", "components": [{"type", "fields"}],
 // "children"}); a ".asset" file is a JSON ScriptableObject ({"type", "fields"}); any other file is an
-// art placeholder (Sprite, Texture2D, ...) with its name. In "fields", a UnityEngine.Object field takes
-// a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root).
+// art placeholder (Sprite, Texture2D, Material, ...) with its name. In "fields", a UnityEngine.Object field
+// takes a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root); a
+// Dictionary field (as FullInspector keeps them) is a JSON object whose keys are read like values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +24,10 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture { }
     public class Sprite : Object { }
-    public class Material : Object { }
+    public class Material : Object
+    {
+        public Color color = Color.white;
+    }
     public class Mesh : Object { }
 
     public static class Resources
@@ -176,6 +180,14 @@ namespace UnityEngine
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (JsonElement e in v.EnumerateArray()) list.Add(Convert(e, type.GetGenericArguments()[0], pending));
                 return list;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                Type[] kv = type.GetGenericArguments();
+                var dict = (IDictionary)Activator.CreateInstance(type);
+                foreach (JsonProperty e in v.EnumerateObject())
+                    dict.Add(Convert(JsonSerializer.SerializeToElement(e.Name), kv[0], pending), Convert(e.Value, kv[1], pending));
+                return dict;
             }
             object obj = Activator.CreateInstance(type, true);
             SetFields(obj, v, pending);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI: CanvasGroup, UnityEvent, Graphic, Image and Button. Nothing is
+// Stand-in for the Unity engine's UI: CanvasGroup, UnityEvent, Graphic, Image, Button and Slider. Nothing is
 // drawn; the state the code sets is kept for the host to read.
 using System;
 using System.Collections.Generic;
@@ -76,6 +76,13 @@ namespace UnityEngine.UI
         {
             if (isActiveAndEnabled && interactable) onClick.Invoke();
         }
+    }
+
+    public class Slider : Selectable
+    {
+        float m_value;
+        /// <summary>Kept within the slider's range, 0 to 1.</summary>
+        public float value { get { return m_value; } set { m_value = Mathf.Clamp01(value); } }
     }
 }
 

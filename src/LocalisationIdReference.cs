@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Names a term of the localisation data.
+/// </summary>
+[Serializable]
+public class LocalisationIdReference
+{
+	public string LocalisationId = string.Empty;
+}
