@@ -1,11 +1,31 @@
 using UnityEngine;
 
 /// <summary>
-/// A warrior or enemy in the dungeon, of one actor class.
+/// A warrior or an enemy in a dungeon, of one actor class, with the gameplay attributes it fights with.
 /// </summary>
 public class WQActor : DungeonActor
 {
-    [SerializeField] private WQActorClass m_class;
+	public enum ActorType
+	{
+		Player,
+		Enemy
+	}
 
-    public WQActorClass Class { get { return m_class; } }
+	[SerializeField]
+	private WQActorClass m_class;
+
+	public WQActorClass Class
+	{
+		get { return m_class; }
+	}
+
+	public WQGameplayAttributes GameplayAttributes
+	{
+		get
+		{
+			return m_gameplayAttributes;
+		}
+	}
+
+	WQGameplayAttributes m_gameplayAttributes = new WQGameplayAttributes();
 }

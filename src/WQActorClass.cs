@@ -1,13 +1,33 @@
 using UnityEngine;
+using FullInspector;
 
 /// <summary>
-/// The data an actor class shares, such as the sound groups its actors die and step with.
+/// A class of actor (knight, archer, ...): its portrait in the menus and the sound groups its actors
+/// die and step with.
 /// </summary>
-public class WQActorClass : ScriptableObject
+public class WQActorClass : BaseScriptableObject
 {
-    [SerializeField] private DeathSoundGroupReference m_deathSoundGroup = new DeathSoundGroupReference();
-    [SerializeField] private FootStepSoundGroupReference m_footstepSoundGroup = new FootStepSoundGroupReference();
+	[SerializeField]
+	private Sprite m_uiSprite;
 
-    public string DeathSoundGroup { get { return m_deathSoundGroup.SoundGroup; } }
-    public string FootstepSoundGroup { get { return m_footstepSoundGroup.SoundGroup; } }
+	[SerializeField]
+	private DeathSoundGroupReference m_deathSoundGroup = new DeathSoundGroupReference();
+
+	[SerializeField]
+	private FootStepSoundGroupReference m_footstepSoundGroup = new FootStepSoundGroupReference();
+
+	public Sprite UiSprite
+	{
+		get { return m_uiSprite; }
+	}
+
+	public string DeathSoundGroup
+	{
+		get { return m_deathSoundGroup.SoundGroup; }
+	}
+
+	public string FootstepSoundGroup
+	{
+		get { return m_footstepSoundGroup.SoundGroup; }
+	}
 }
