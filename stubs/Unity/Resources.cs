@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Resources, reading the assets that the project ships in its
 // Resources folder (copied beside the program). Plain forms: text files are TextAssets; a ".prefab"
 // file is a JSON GameObject hierarchy ({"name", "active", "components": [{"type", "fields"}],
-// "children"}); a ".asset" file is a JSON ScriptableObject ({"type", "fields"}); any other file is an
+// "children"}); a ".asset" file is a JSON ScriptableObject or AnimationClip ({"type", "fields"}); any other file is an
 // art placeholder (Sprite, Texture2D, ...) with its name. In "fields", a UnityEngine.Object field takes
 // a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root).
 using System;
@@ -73,7 +73,7 @@ namespace UnityEngine
                 JsonElement json = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
                 Type t = FindType(json.GetProperty("type").GetString());
                 if (!type.IsAssignableFrom(t)) return null;
-                var so = (ScriptableObject)Activator.CreateInstance(t, true);
+                var so = (Object)Activator.CreateInstance(t, true);
                 so.name = name;
                 if (json.TryGetProperty("fields", out JsonElement fields)) SetFields(so, fields, null);
                 EngineLoop.CallMessage(so, "Awake");

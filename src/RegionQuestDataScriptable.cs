@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset holding the data of one region quest.
+/// </summary>
+public class RegionQuestDataScriptable : ScriptableObject
+{
+}
