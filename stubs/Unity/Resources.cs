@@ -2,8 +2,9 @@
 // Resources folder (copied beside the program). Plain forms: text files are TextAssets; a ".prefab"
 // file is a JSON GameObject hierarchy ({"name", "active", "components": [{"type", "fields"}],
 // "children"}); a ".asset" file is a JSON ScriptableObject or AnimationClip ({"type", "fields"}); any other file is an
-// art placeholder (Sprite, Texture2D, ...) with its name. In "fields", a UnityEngine.Object field takes
-// a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root).
+// art placeholder (Sprite, Texture2D, ...) with its name. In "fields", a UnityEngine.Object field (or
+// array element) takes a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is
+// the root).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,6 +170,13 @@ namespace UnityEngine
                 var items = v.EnumerateArray().Select(e => Convert(e, et, pending)).ToArray();
                 Array arr = Array.CreateInstance(et, items.Length);
                 for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
+                int index = 0;
+                foreach (JsonElement e in v.EnumerateArray())
+                {
+                    int k = index++;
+                    if (pending != null && e.ValueKind == JsonValueKind.String && e.GetString().StartsWith("./"))
+                        pending.Add(root => arr.SetValue(ResolveInPrefab(root, e.GetString().Substring(2), et), k));
+                }
                 return arr;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
