@@ -1,9 +1,12 @@
-// Stand-in for the Unity engine's renderers: nothing is drawn; a renderer keeps its material, whose
-// colour the code sets.
+// Stand-in for the Unity engine: renderers and lights. Nothing is drawn; the state the code sets is
+// kept for the host to read.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
+        [SerializeField] bool m_Enabled = true;
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
         public Material sharedMaterial;
         Material m_material;
 
@@ -17,5 +20,12 @@ namespace UnityEngine
                 return m_material;
             }
         }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public sealed class Light : Behaviour
+    {
+        public float intensity = 1f;
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine: Resources, reading the assets that the project ships in its
 // Resources folder (copied beside the program). Plain forms: text files are TextAssets; a ".prefab"
 // file is a JSON GameObject hierarchy ({"name", "active", "components": [{"type", "fields"}],
-// "children"}); a ".asset" file is a JSON ScriptableObject ({"type", "fields"}); any other file is an
-// art placeholder (Sprite, Texture2D, Material, ...) with its name. In "fields", a UnityEngine.Object field
-// takes a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root); a
-// Dictionary field (as FullInspector keeps them) is a JSON object whose keys are read like values.
+// "children"}); a ".asset" file is a JSON ScriptableObject or AnimationClip ({"type", "fields"}); any
+// other file is an art placeholder (Sprite, Texture2D, Material, ...) with its name. In "fields", a
+// UnityEngine.Object field (or array element) takes a Resources path, or "./Child/Path" for an object
+// inside the same prefab ("./" is the root); a Dictionary field (as FullInspector keeps them) is a
+// JSON object whose keys are read like values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,7 +78,7 @@ namespace UnityEngine
                 JsonElement json = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
                 Type t = FindType(json.GetProperty("type").GetString());
                 if (!type.IsAssignableFrom(t)) return null;
-                var so = (ScriptableObject)Activator.CreateInstance(t, true);
+                var so = (Object)Activator.CreateInstance(t, true);
                 so.name = name;
                 if (json.TryGetProperty("fields", out JsonElement fields)) SetFields(so, fields, null);
                 EngineLoop.CallMessage(so, "Awake");
@@ -173,6 +174,13 @@ namespace UnityEngine
                 var items = v.EnumerateArray().Select(e => Convert(e, et, pending)).ToArray();
                 Array arr = Array.CreateInstance(et, items.Length);
                 for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
+                int index = 0;
+                foreach (JsonElement e in v.EnumerateArray())
+                {
+                    int k = index++;
+                    if (pending != null && e.ValueKind == JsonValueKind.String && e.GetString().StartsWith("./"))
+                        pending.Add(root => arr.SetValue(ResolveInPrefab(root, e.GetString().Substring(2), et), k));
+                }
                 return arr;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
