@@ -31,7 +31,7 @@ public class DungeonAchievementManager : UnityEngine.MonoBehaviour
     private void StartEngagement( com.ootii.Messages.IMessage message )
     {
         EngagementData engagementData = message.Data as EngagementData;
-        if( ( engagementData.Actor as WQActor ).WQActorType == WQActor.Type.PLAYER )
+        if( ( engagementData.Actor as WQActor ).WQActorType == WQActor.ActorType.Player )
         {
             // Dictionary.Add throws if this same EngagementData is started twice without
             // finishing.
@@ -42,7 +42,7 @@ public class DungeonAchievementManager : UnityEngine.MonoBehaviour
     private void FinishEngagement( com.ootii.Messages.IMessage message )
     {
         EngagementData engagementData = message.Data as EngagementData;
-        if( ( engagementData.Actor as WQActor ).WQActorType == WQActor.Type.PLAYER )
+        if( ( engagementData.Actor as WQActor ).WQActorType == WQActor.ActorType.Player )
         {
             // Matched by actor rather than by key, so the end message may carry a different
             // EngagementData object than the start did; only the first match is finished.
@@ -63,7 +63,7 @@ public class DungeonAchievementManager : UnityEngine.MonoBehaviour
     {
 		CombatResult combatResult = message.Data as CombatResult;
 
-       if( combatResult.Attacker.WQActorType == WQActor.Type.PLAYER )
+       if( combatResult.Attacker.WQActorType == WQActor.ActorType.Player )
         {
 			// Check if hit the "target" enemy
 			float targetHP = combatResult.Target.GameplayAttributes.GetValue( WQGameplayAttributes.AttributeType.HitPoints );

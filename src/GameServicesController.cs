@@ -659,14 +659,13 @@ public class GameServicesController : Singleton<GameServicesController>
     }
 
     /// <summary>
-    /// The stored auth flag is reset only inside the subscriber check, so it is cleared only when
-    /// something is listening to OnSignedOut.
+    /// The stored auth flag is cleared on every sign-out, so the next start does not sign in again.
     /// </summary>
     private void SignedOut()
     {
+        PlayerPrefs.SetInt(GAME_CENTER_AUTH_KEY, 0);
         if (OnSignedOut != null)
         {
-            PlayerPrefs.SetInt(GAME_CENTER_AUTH_KEY, 0);
             OnSignedOut();
         }
     }

@@ -179,7 +179,7 @@ public class GooglePlaySignInButton : MonoBehaviour
 
     private void OnPermissionsResolved( AndroidInGamePermissionsRequest.RequestPermissionResult request )
     {
-        if( request == AndroidInGamePermissionsRequest.RequestPermissionResult.PERMISSIONS_GRANTED )
+        if( request == AndroidInGamePermissionsRequest.RequestPermissionResult.Success )
         {
             SignIn();
         }

@@ -18,8 +18,10 @@ public class SaveDataManager : Singleton<SaveDataManager>
     {
         FirstSharedSaveType = 0,    // the save slots
         IAP,
+        Achievements,
         NumSharedSaveTypes,         // per slot from here on: the dungeon progress
-        DungeonRestart
+        DungeonRestart,
+        Map
     }
     #endregion Enums
 
