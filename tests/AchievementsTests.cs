@@ -3,16 +3,23 @@ using System.Linq;
 using com.ootii.Messages;
 using UnityEngine;
 using Xunit;
+using Types = AchievementsLogic.AchievementTypes;
 
 public class AchievementsTests : EngineTest
 {
-    readonly List<AchievementsLogic.AchievementTypes> m_progress = new List<AchievementsLogic.AchievementTypes>();
+    readonly List<Types> m_progress = new List<Types>();
     WQActor m_warrior, m_ungor, m_troll;
+    const WQGameplayAttributes.AttributeType HP = WQGameplayAttributes.AttributeType.HitPoints;
+
+    internal static void Send(string type, object data = null)
+    {
+        MessageDispatcher.SendMessage(null, type, data, 0f);
+    }
 
     void LoadDungeon()
     {
         MessageDispatcher.AddListener(AchievementMessages.UPDATE_COMBAT_ACHIEVEMENT,
-            m => m_progress.Add((AchievementsLogic.AchievementTypes)((MessageDispatcherBasicTypes.IntValue)m.Data).Value));
+            m => m_progress.Add((Types)((MessageDispatcherBasicTypes.IntValue)m.Data).Value));
         EngineLoop.LoadScene("Dungeon", () =>
         {
             new GameObject("Achievements").AddComponent<DungeonAchievementManager>();
@@ -29,14 +36,14 @@ public class AchievementsTests : EngineTest
         actorClass.name = className;
         EngineLoop.SetField(actor, "m_actorType", type);
         EngineLoop.SetField(actor, "m_class", actorClass);
-        actor.GameplayAttributes.SetValue(WQGameplayAttributes.AttributeType.HitPoints, 10f);
+        actor.GameplayAttributes.SetValue(HP, 10f);
         return actor;
     }
 
     static void Hit(WQActor attacker, WQActor target, float hitPointsLeft)
     {
-        target.GameplayAttributes.SetValue(WQGameplayAttributes.AttributeType.HitPoints, hitPointsLeft);
-        MessageDispatcher.SendMessage(null, "GAMEPLAY__COMBAT_RESULT", new CombatResult(attacker, target, 5f, false, false, false), 0f);
+        target.GameplayAttributes.SetValue(HP, hitPointsLeft);
+        Send("GAMEPLAY__COMBAT_RESULT", new CombatResult(attacker, target, 5f, false, false, false));
     }
 
     static void SurfaceTurn(int fireTiles)
@@ -44,7 +51,7 @@ public class AchievementsTests : EngineTest
         var fire = ScriptableObject.CreateInstance<SurfaceTypeData>();
         fire.Name = "Fire";
         var surfaces = Enumerable.Range(0, fireTiles).Select(i => new Surface(fire, new GameObject("Tile").AddComponent<RoomTile>()));
-        MessageDispatcher.SendMessage(null, "GAMEPLAY__SURFACE_TURN_DATA", new SurfaceTurnData(surfaces.ToList()), 0f);
+        Send("GAMEPLAY__SURFACE_TURN_DATA", new SurfaceTurnData(surfaces.ToList()));
     }
 
     [Fact]
@@ -57,8 +64,7 @@ public class AchievementsTests : EngineTest
         Hit(m_warrior, m_troll, 0f);
         SurfaceTurn(AchievementsLogic.FLOOR_IS_LAVA_TILES - 1);
         SurfaceTurn(AchievementsLogic.FLOOR_IS_LAVA_TILES);
-        Assert.Equal(new[] { AchievementsLogic.AchievementTypes.HITTED_UNGOR, AchievementsLogic.AchievementTypes.HITTED_TROLL,
-            AchievementsLogic.AchievementTypes.FLOOR_IS_LAVA }, m_progress);
+        Assert.Equal(new[] { Types.HITTED_UNGOR, Types.HITTED_TROLL, Types.FLOOR_IS_LAVA }, m_progress);
     }
 
     static EngagementData Engagement(WQActor actor, params WQActor[] targets)
@@ -73,19 +79,18 @@ public class AchievementsTests : EngineTest
     {
         LoadDungeon();
         EngagementData engagement = Engagement(m_warrior, m_ungor, m_troll);
-        MessageDispatcher.SendMessage(null, "DUNGEON__ENGAGEMENT_START", engagement, 0f);
-        m_ungor.GameplayAttributes.SetValue(WQGameplayAttributes.AttributeType.HitPoints, 0f);
-        m_troll.GameplayAttributes.SetValue(WQGameplayAttributes.AttributeType.HitPoints, 0f);
-        MessageDispatcher.SendMessage(null, "DUNGEON__ENGAGEMENT_END", engagement, 0f);
-        MessageDispatcher.SendMessage(null, "DUNGEON__ENGAGEMENT_END", engagement, 0f);
-        Assert.Equal(new[] { AchievementsLogic.AchievementTypes.DOWN_IN_ONE, AchievementsLogic.AchievementTypes.DOWN_IN_ONE,
-            AchievementsLogic.AchievementTypes.SOLO }, m_progress);
+        Send("DUNGEON__ENGAGEMENT_START", engagement);
+        m_ungor.GameplayAttributes.SetValue(HP, 0f);
+        m_troll.GameplayAttributes.SetValue(HP, 0f);
+        Send("DUNGEON__ENGAGEMENT_END", engagement);
+        Send("DUNGEON__ENGAGEMENT_END", engagement);
+        Assert.Equal(new[] { Types.DOWN_IN_ONE, Types.DOWN_IN_ONE, Types.SOLO }, m_progress);
 
         m_progress.Clear();
         EngagementData enemy = Engagement(m_troll, m_warrior);
-        MessageDispatcher.SendMessage(null, "DUNGEON__ENGAGEMENT_START", enemy, 0f);
-        m_warrior.GameplayAttributes.SetValue(WQGameplayAttributes.AttributeType.HitPoints, 0f);
-        MessageDispatcher.SendMessage(null, "DUNGEON__ENGAGEMENT_END", enemy, 0f);
+        Send("DUNGEON__ENGAGEMENT_START", enemy);
+        m_warrior.GameplayAttributes.SetValue(HP, 0f);
+        Send("DUNGEON__ENGAGEMENT_END", enemy);
         Assert.Empty(m_progress);
     }
 
@@ -119,11 +124,11 @@ public class AchievementsTests : EngineTest
         Assert.Equal(new[] { "achievement_md_03" }, GameServicesTests.Unlocked());
 
         SaveDataManager.Save(SaveDataManager.DataListNames.Map, Map("MD02", "MD03"));
-        MessageDispatcher.SendMessage(null, AchievementMessages.REGION_QUEST_ACHIEVEMENT, null, 0f);
+        Send(AchievementMessages.REGION_QUEST_ACHIEVEMENT);
         Assert.Equal(new[] { "achievement_md_02", "achievement_md_03" }, GameServicesTests.Unlocked());
 
-        MessageDispatcher.SendMessage(null, AchievementMessages.SHOW_ACHIEVEMENTS, null, 0f);
-        MessageDispatcher.SendMessage(null, AchievementMessages.RESET_ACHIEVEMENTS, null, 0f);
+        Send(AchievementMessages.SHOW_ACHIEVEMENTS);
+        Send(AchievementMessages.RESET_ACHIEVEMENTS);
         Assert.Contains("[Google Play] achievements screen", Debug.Lines);
         Assert.Empty(GameServicesTests.Unlocked());
     }
