@@ -120,13 +120,15 @@ public class GameServicesTests : EngineTest
         int ready = 0;
         MessageDispatcher.AddListener(AchievementMessages.GAME_SERVICES_READY, m => ready++);
         GameServicesController controller = null;
-        ShowAchievements button = null;
+        UnityEngine.UI.Button button = null;
         EngineLoop.LoadScene("Title", () =>
         {
             controller = new GameObject("GameServices").AddComponent<GameServicesController>();
-            button = new GameObject("ShowAchievements").AddComponent<ShowAchievements>();
-            EngineLoop.SetField(button, "m_GooglePlayVersion", new GameObject("GooglePlay"));
-            EngineLoop.SetField(button, "m_iOSVersion", new GameObject("iOS"));
+            var show = new GameObject("ShowAchievements").AddComponent<ShowAchievements>();
+            EngineLoop.SetField(show, "m_GooglePlayVersion", new GameObject("GooglePlay"));
+            EngineLoop.SetField(show, "m_iOSVersion", new GameObject("iOS"));
+            button = show.gameObject.AddComponent<UnityEngine.UI.Button>();
+            button.onClick.AddPersistentListener(show, "OnTap");
         });
         EngineLoop.RunSeconds(2f);
         Assert.True(controller.SignedIn);
@@ -136,7 +138,7 @@ public class GameServicesTests : EngineTest
         AchievementsTests.Send(AchievementMessages.UPDATE_COMBAT_ACHIEVEMENT, new MessageDispatcherBasicTypes.IntValue((int)AchievementsLogic.AchievementTypes.HITTED_UNGOR));
         Assert.Equal(new[] { "achievement_beastman_killer", "achievement_troll_slayer" }, Unlocked());
 
-        button.OnTap();
+        button.Press();
         Assert.Contains("[Google Play] achievements screen", Debug.Lines);
         controller.SignOut();
         Assert.Equal(0, PlayerPrefs.GetInt("GAME_CENTER_AUTH", 1));
