@@ -1,17 +1,27 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the inventory screen panels: a panel finds its parts and adds its listeners once, when it
-/// wakes.
+/// A panel of the menus that opens over the screen and closes again; derived panels find their
+/// parts in CreateListeners, once, when the panel wakes.
 /// </summary>
-public abstract class InventoryBasePanel : MonoBehaviour
+public class InventoryBasePanel : MonoBehaviour
 {
-	protected virtual void Awake()
-	{
-		CreateListeners();
-	}
+    protected virtual void Awake()
+    {
+        CreateListeners();
+    }
 
-	protected virtual void CreateListeners()
-	{
-	}
+    protected virtual void CreateListeners()
+    {
+    }
+
+    public virtual void OpenPanel()
+    {
+        gameObject.SetActive( true );
+    }
+
+    public virtual void ClosePanel()
+    {
+        gameObject.SetActive( false );
+    }
 }

@@ -1,6 +1,9 @@
+using System;
+
 /// <summary>
-/// A dungeon placed on the map.
+/// A dungeon placed on the map: the area it lies in and the point that shows it.
 /// </summary>
+[Serializable]
 public class MapDungeonQuest
 {
     public enum eDungeonType
@@ -9,5 +12,24 @@ public class MapDungeonQuest
         Region,
         Arena,
         SUB
+    }
+
+    private string m_area;
+    private MapDungeonPointDisplayData m_dungeonDisplay;
+
+    public MapDungeonQuest( MapDungeonPointDisplayData dungeonDisplay, string area )
+    {
+        m_dungeonDisplay = dungeonDisplay;
+        m_area = area;
+    }
+
+    public string Area
+    {
+        get { return m_area; }
+    }
+
+    public MapDungeonPointDisplayData DungeonDisplay
+    {
+        get { return m_dungeonDisplay; }
     }
 }
