@@ -1,21 +1,16 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
-/// The map's saved state: one entry per region.
+/// The map's save data, kept per save slot: the state of each region.
 /// </summary>
 [Serializable]
-public class MapConfigData
+public class MapConfigData : SaveDataBaseObject
 {
-    [SerializeField]
     private List<MapRegionConfigData> m_regions = new List<MapRegionConfigData>();
 
     public List<MapRegionConfigData> Regions
     {
-        get
-        {
-            return m_regions;
-        }
+        get { return m_regions; }
     }
 }

@@ -1,7 +1,9 @@
+using System;
+
 /// <summary>
-/// A dungeon placed on the map: its quest, the point that shows it, the area it stands in and its
-/// type.
+/// A dungeon placed on the map: the area it lies in and the point that shows it.
 /// </summary>
+[Serializable]
 public class MapDungeonQuest
 {
     public enum eDungeonType
@@ -9,39 +11,25 @@ public class MapDungeonQuest
         Generic,
         Region,
         Arena,
-        /// <summary>
-        /// A dungeon entered from inside another; its loading screens show its own subtitle as the
-        /// title.
-        /// </summary>
         SUB
     }
 
-    private QuestData m_quest;
-    private MapDungeonPointDisplayData m_dungeonDisplay;
     private string m_area;
-    private eDungeonType m_dungeonType;
+    private MapDungeonPointDisplayData m_dungeonDisplay;
 
-    public MapDungeonQuest( QuestData quest, MapDungeonPointDisplayData dungeonDisplay, string area, eDungeonType dungeonType )
+    public MapDungeonQuest( MapDungeonPointDisplayData dungeonDisplay, string area )
     {
-        m_quest = quest;
         m_dungeonDisplay = dungeonDisplay;
         m_area = area;
-        m_dungeonType = dungeonType;
     }
 
     public string Area
     {
-        get
-        {
-            return m_area;
-        }
+        get { return m_area; }
     }
 
     public MapDungeonPointDisplayData DungeonDisplay
     {
-        get
-        {
-            return m_dungeonDisplay;
-        }
+        get { return m_dungeonDisplay; }
     }
 }

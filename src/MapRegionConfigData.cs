@@ -1,32 +1,27 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
-/// The saved state of one map region: its name and the region quests placed in it.
+/// The saved state of one map region: its name and its region quests.
 /// </summary>
 [Serializable]
 public class MapRegionConfigData
 {
-    [SerializeField]
-    private string m_regionName = string.Empty;
-
-    [SerializeField]
+    private string m_regionName;
     private List<MapDungeonQuest> m_regionQuests = new List<MapDungeonQuest>();
+
+    public MapRegionConfigData( string regionName )
+    {
+        m_regionName = regionName;
+    }
 
     public string RegionName
     {
-        get
-        {
-            return m_regionName;
-        }
+        get { return m_regionName; }
     }
 
     public List<MapDungeonQuest> RegionQuests
     {
-        get
-        {
-            return m_regionQuests;
-        }
+        get { return m_regionQuests; }
     }
 }

@@ -16,6 +16,11 @@ public class SerializableTransform
     [SerializeField]
     private Quaternion m_rotation;
 
+    public SerializableTransform()
+        : this( Vector3.zero, Vector3.one, Quaternion.identity )
+    {
+    }
+
     public SerializableTransform( Vector3 position, Vector3 scale, Quaternion rotation )
     {
         m_position = position;

@@ -14,10 +14,9 @@ public class RateAppTests : EngineTest
     /// <summary>The map sends its data: Middenland holds a quest in the given area.</summary>
     static void Send(string area, bool completed)
     {
-        var region = new MapRegionConfigData();
-        LoadingScreenTests.Set(region, ("m_regionName", "Middenland"));
+        var region = new MapRegionConfigData("Middenland");
         var point = MapDungeonPointDisplayData.Create("RegionDungeon", Vector3.zero, completed, MapDungeonQuest.eDungeonType.Region);
-        region.RegionQuests.Add(new MapDungeonQuest(new QuestData(), point, area, MapDungeonQuest.eDungeonType.Region));
+        region.RegionQuests.Add(new MapDungeonQuest(point, area));
         var map = new MapConfigData();
         map.Regions.Add(region);
         MessageDispatcher.SendMessage(null, "MAP__RATE_APP", map, 0f);

@@ -1,5 +1,6 @@
 // Stand-in for the TextMesh Pro package: text components that keep the text the code sets, and the
-// dropdown (its options, the chosen one and the caption that shows it).
+// input field the player types into, and the dropdown (its options, the chosen one and the caption
+// that shows it).
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -11,6 +12,16 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
+
+    /// <summary>A text field: the host types by setting text; focus opens the device keyboard.</summary>
+    public class TMP_InputField : Selectable
+    {
+        public string text = string.Empty;
+        public bool isFocused { get; private set; }
+
+        public void Select() { isFocused = isActiveAndEnabled && interactable; }
+        public void ActivateInputField() { isFocused = isActiveAndEnabled && interactable; }
+    }
 
     public class TMP_Dropdown : Selectable
     {
