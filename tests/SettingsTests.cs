@@ -110,7 +110,8 @@ public class SettingsTests : EngineTest
             EngineLoop.SetField(toggle, "m_enabled", LoadingScreenTests.Child<Image>(toggle.gameObject, "Checkmark"));
             wide = Pressable<SettingsButtonWide>("OnPressed", "m_buttonLocalization");
             moreGames = Pressable<SettingsMoreGamesButton>("OnTapped");
-            EngineLoop.SetField(moreGames, "m_pcURL", "https://games.example");
+            EngineLoop.SetField(moreGames, "m_pcURL", "https://pc.example");
+            EngineLoop.SetField(moreGames, "m_androidURL", "https://games.example");
         });
         GameObject checkmark = toggle.transform.Find("Checkmark").gameObject;
 
