@@ -1,9 +1,10 @@
 using System;
 
 /// <summary>
-/// A localisation term id, serialized so it can be picked in the inspector.
+/// Names a term of the localisation data.
 /// </summary>
 [Serializable]
-public class LocalisationIdReference {
-  public string LocalisationId = string.Empty;
+public class LocalisationIdReference
+{
+	public string LocalisationId = string.Empty;
 }

@@ -1,11 +1,19 @@
+using System;
+using System.Collections.Generic;
+
 /// <summary>
-/// The map data of the current game.
+/// The map's save data, kept per save slot: the state of each region.
 /// </summary>
-[System.Serializable]
-public class MapConfigData
+[Serializable]
+public class MapConfigData : SaveDataBaseObject
 {
-    [UnityEngine.SerializeField]
+    private List<MapRegionConfigData> m_regions = new List<MapRegionConfigData>();
     private string m_currentEvent = string.Empty;
+
+    public List<MapRegionConfigData> Regions
+    {
+        get { return m_regions; }
+    }
 
     /// <summary>
     /// The travel event under way, empty when there is none.

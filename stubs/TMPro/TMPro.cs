@@ -1,5 +1,7 @@
 // Stand-in for the TextMesh Pro package: text components that keep the text the code sets, and the
-// input field the player types into.
+// input field the player types into, and the dropdown (its options, the chosen one and the caption
+// that shows it).
+using System.Collections.Generic;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -19,5 +21,30 @@ namespace TMPro
 
         public void Select() { isFocused = isActiveAndEnabled && interactable; }
         public void ActivateInputField() { isFocused = isActiveAndEnabled && interactable; }
+    }
+
+    public class TMP_Dropdown : Selectable
+    {
+        public class OptionData
+        {
+            public string text;
+            public OptionData(string text) { this.text = text; }
+        }
+
+        /// <summary>The text that shows the chosen option (set in the scene).</summary>
+        public TMP_Text captionText;
+        public List<OptionData> options = new List<OptionData>();
+        int m_value;
+
+        public int value
+        {
+            get { return m_value; }
+            set { m_value = value; RefreshShownValue(); }
+        }
+
+        public void RefreshShownValue()
+        {
+            if (captionText != null) captionText.text = m_value >= 0 && m_value < options.Count ? options[m_value].text : "";
+        }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the Unity engine: Resources, reading the assets that the project ships in its
 // Resources folder (copied beside the program). Plain forms: text files are TextAssets; a ".prefab"
 // file is a JSON GameObject hierarchy ({"name", "active", "components": [{"type", "fields"}],
-// "children"}); a ".asset" file is a JSON ScriptableObject ({"type", "fields"}); any other file is an
-// art placeholder (Sprite, Texture2D, ...) with its name. In "fields", a UnityEngine.Object field takes
-// a Resources path, or "./Child/Path" for an object inside the same prefab ("./" is the root); a plain
-// object value may name a derived class in "$type", as FullInspector's serializer writes it.
+// "children"}); a ".asset" file is a JSON ScriptableObject or AnimationClip ({"type", "fields"}); any
+// other file is an art placeholder (Sprite, Texture2D, Material, ...) with its name. In "fields", a
+// UnityEngine.Object field (or array element) takes a Resources path, or "./Child/Path" for an object
+// inside the same prefab ("./" is the root); a Dictionary field (as FullInspector keeps them) is a
+// JSON object whose keys are read like values; a plain object value may name a derived class in
+// "$type", as FullInspector's serializer writes it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +26,10 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture { }
     public class Sprite : Object { }
-    public class Material : Object { }
+    public class Material : Object
+    {
+        public Color color = Color.white;
+    }
     public class Mesh : Object { }
 
     public static class Resources
@@ -74,7 +79,7 @@ namespace UnityEngine
                 JsonElement json = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
                 Type t = FindType(json.GetProperty("type").GetString());
                 if (!type.IsAssignableFrom(t)) return null;
-                var so = (ScriptableObject)Activator.CreateInstance(t, true);
+                var so = (Object)Activator.CreateInstance(t, true);
                 so.name = name;
                 if (json.TryGetProperty("fields", out JsonElement fields)) SetFields(so, fields, null);
                 EngineLoop.CallMessage(so, "Awake");
@@ -170,6 +175,13 @@ namespace UnityEngine
                 var items = v.EnumerateArray().Select(e => Convert(e, et, pending)).ToArray();
                 Array arr = Array.CreateInstance(et, items.Length);
                 for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
+                int index = 0;
+                foreach (JsonElement e in v.EnumerateArray())
+                {
+                    int k = index++;
+                    if (pending != null && e.ValueKind == JsonValueKind.String && e.GetString().StartsWith("./"))
+                        pending.Add(root => arr.SetValue(ResolveInPrefab(root, e.GetString().Substring(2), et), k));
+                }
                 return arr;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
@@ -177,6 +189,14 @@ namespace UnityEngine
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (JsonElement e in v.EnumerateArray()) list.Add(Convert(e, type.GetGenericArguments()[0], pending));
                 return list;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                Type[] kv = type.GetGenericArguments();
+                var dict = (IDictionary)Activator.CreateInstance(type);
+                foreach (JsonProperty e in v.EnumerateObject())
+                    dict.Add(Convert(JsonSerializer.SerializeToElement(e.Name), kv[0], pending), Convert(e.Value, kv[1], pending));
+                return dict;
             }
             object obj = Activator.CreateInstance(v.TryGetProperty("$type", out JsonElement t) ? FindType(t.GetString()) : type, true);
             SetFields(obj, v, pending);
