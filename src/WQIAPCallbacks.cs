@@ -93,7 +93,7 @@ public class WQIAPCallbacks : IAPCallbacks
         PopupData data = new PopupData(
             LocalizationManager.GetTermTranslation(IAP_PURCHASE_DEFERRED_TITLE),
             popupDesc,
-            LocalizationManager.GetTermTranslation(IAP_PURCHASE_DEFERRED_BUTTON), null
+            LocalizationManager.GetTermTranslation(IAP_PURCHASE_DEFERRED_BUTTON), () => { m_isPopupReady = true; DisplayNextPopup(); }
         );
 
         m_isPopupReady = false;

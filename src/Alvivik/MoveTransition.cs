@@ -45,13 +45,8 @@ namespace Alvivik
             Kill();
             Vector2 from = m_target.anchoredPosition;
             m_tween = DOTween.To( () => 0f, t => m_target.anchoredPosition = Vector2.Lerp( from, position, t ), 1f, time )
-                .SetDelay( delay ).SetUpdate( m_independentUpdate ).OnComplete( () =>
-                {
-                    if( onComplete != null )
-                    {
-                        onComplete();
-                    }
-                } );
+                .SetDelay( delay ).SetUpdate( m_independentUpdate )
+                .OnComplete( () => { if( onComplete != null ) onComplete(); } );
         }
 
         private void Kill()
@@ -59,7 +54,6 @@ namespace Alvivik
             if( m_tween != null )
             {
                 m_tween.Kill();
-                m_tween = null;
             }
         }
     }
