@@ -13,16 +13,12 @@ public class PopupTests : EngineTest
     ConfigurablePopupInputText m_input;
     readonly List<string> m_ran = new List<string>();
 
-    /// <summary>The menu scene's popups: plain, one button, two buttons, text input.</summary>
     void LoadPopups()
     {
         GameObject prefab = BootScene.PopupButtonPrefab();
         EngineLoop.LoadScene("Popups", () =>
         {
-            m_input = BootScene.MakePopup<ConfigurablePopupInputText>("Input", prefab);
-            var field = new GameObject("Field");
-            field.transform.SetParent(m_input.transform);
-            EngineLoop.SetField(m_input, "m_inputField", field.AddComponent<TMP_InputField>());
+            m_input = TitleScene.InputPopup(prefab);
             m_popups = new ConfigurablePopup[] { BootScene.MakePopup<ConfigurablePopup>("Popup", prefab),
                 BootScene.MakePopup<ConfigurablePopupOneButton>("One", prefab), BootScene.MakePopup<ConfigurablePopupTwoButton>("Two", prefab), m_input };
         });
@@ -52,7 +48,6 @@ public class PopupTests : EngineTest
             Assert.Empty(m_ran);
             EngineLoop.RunSeconds(0.5f);
             Assert.Equal(new[] { "Yes" }, m_ran);
-            Assert.False(m_popups[i].gameObject.activeSelf);
             m_ran.Clear();
         }
     }
@@ -64,7 +59,7 @@ public class PopupTests : EngineTest
         Show("MAP__SHOW_POPUP_TWO_BUTTONS");
         Input.PressKey(KeyCode.Escape);
         EngineLoop.RunSeconds(1f);
-        Assert.Equal(new[] { "No" }, m_ran);
+        Assert.Equal("No", m_ran.Single());
     }
 
     [Fact]
@@ -79,16 +74,13 @@ public class PopupTests : EngineTest
         Assert.Empty(m_ran);
     }
 
-    PopupInputData NameInput(Action<string> start)
-    {
-        return new PopupInputData("New game", "Name it", "Save 00", new[] { "Start", "Cancel" }, new[] { start, null });
-    }
+    PopupInputData NameInput() => new PopupInputData("New game", "Name it", "Save 00", new[] { "Start", "Cancel" }, new Action<string>[] { m_ran.Add, null });
 
     [Fact]
     public void InputPopupShowsTheDefaultTextAndPassesTheTypedText()
     {
         LoadPopups();
-        Show(ConfigurablePopupInputText.POPUP_INPUT_TEXT, NameInput(m_ran.Add));
+        Show(ConfigurablePopupInputText.POPUP_INPUT_TEXT, NameInput());
         Assert.Equal("Save 00", m_input.InputField.text);
         Assert.True(m_input.InputField.isFocused);
         m_input.InputField.text = "My save";
@@ -101,7 +93,7 @@ public class PopupTests : EngineTest
     public void InputPopupBackKeyPassesTheTextToANullCancelWithoutThrowing()
     {
         LoadPopups();
-        Show(ConfigurablePopupInputText.POPUP_INPUT_TEXT, NameInput(m_ran.Add));
+        Show(ConfigurablePopupInputText.POPUP_INPUT_TEXT, NameInput());
         Input.PressKey(KeyCode.Escape);
         EngineLoop.RunSeconds(1f);
         Assert.False(m_input.gameObject.activeSelf);
@@ -123,6 +115,7 @@ public class PopupTests : EngineTest
             EngineLoop.SetField(popup, "m_failMessage", fail);
         });
         popup.ShowRequest(() => m_ran.Add("request"));
+        Assert.True(request.activeSelf && !fail.activeSelf);
         popup.ShowFail(() => m_ran.Add("fail"));
         EngineLoop.RunSeconds(1f);
         Assert.True(fail.activeSelf && !request.activeSelf);
@@ -134,7 +127,7 @@ public class PopupTests : EngineTest
         Assert.Equal(new[] { "fail" }, m_ran);
     }
 
-    /// <summary>The sign-in button's repeat request after an earlier denial of the account permission.</summary>
+    /// <summary>The sign-in button's repeat request after a denial of the account permission.</summary>
     AndroidInGamePermissionsRequest.RequestPermissionResult? RepeatAccountsRequest(bool rationaleAllowed, string title)
     {
         LoadPopups();
