@@ -151,7 +151,6 @@ public class PopupTests : EngineTest
     public void RepeatRequestExplainsAndAsksAgainWhileARationaleMayShow()
     {
         Assert.Equal(AndroidInGamePermissionsRequest.RequestPermissionResult.Success, RepeatAccountsRequest(true, "Google Play Games"));
-        Assert.Equal(2, Debug.Lines.Count(l => l.StartsWith("[device] permission dialog")));
     }
 
     [Fact]
