@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,7 @@ public abstract class EngineTest : IDisposable
 
     protected EngineTest()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;   // the same number formats on every machine
         EngineLoop.Reset(DataPath);
     }
 
