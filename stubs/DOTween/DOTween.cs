@@ -31,7 +31,6 @@ namespace DG.Tweening
             m_active = false;
             if (complete) m_onComplete?.Invoke();
         }
-        public bool IsActive() { return m_active; }
 
         void Begin()
         {

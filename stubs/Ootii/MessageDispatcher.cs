@@ -30,7 +30,6 @@ namespace com.ootii.Messages
     public static class EnumMessageDelay
     {
         public const float IMMEDIATE = 0f;
-        public const float NEXT_UPDATE = 0.001f;
     }
 
     public static class MessageDispatcher

@@ -179,9 +179,7 @@ namespace UnityEngine
             var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var c in m_coroutines.ToArray()) c.Stop(); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

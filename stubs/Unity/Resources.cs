@@ -65,9 +65,6 @@ namespace UnityEngine
                 .Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), typeof(T)) as T)
                 .Where(a => a != null).Distinct().ToArray();
         }
-
-        public static void UnloadAsset(Object asset) { }
-
         static Object LoadFile(string file, Type type)
         {
             string ext = Path.GetExtension(file);

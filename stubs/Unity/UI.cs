@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -38,7 +37,6 @@ namespace UnityEngine.Events
         }
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
         public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke()
         {
             foreach (PersistentCall call in m_persistentCalls.ToArray())
@@ -53,7 +51,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Image : Graphic
