@@ -6,16 +6,11 @@ using UnityEngine;
 [System.Serializable]
 public class WQWarriorStats
 {
-	public int Hits { get { return m_hits; } }
-	public int Misses { get { return m_misses; } }
 	public int DamageDealt { get { return m_damageDealt; } }
-	public int Kills { get { return m_kills; } }
 	public int DamageRecieved { get { return m_damageReceived; } }
 	public int DamageDeflected { get { return m_damageDeflected; } }
 	public int DamageHealed { get { return m_damageHealed; } }
 	public int TimesKnockedDown { get { return m_timesKnockedDown; } }
-	public int DungeonsCompleted { get { return m_dungeonsCompleted; } }
-	public int SuccessfulDungeons { get { return m_successfulDungeons; } }
 
 	public int HighestSingleHitDamage
 	{

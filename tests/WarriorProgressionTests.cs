@@ -24,6 +24,12 @@ public class WarriorProgressionTests : EngineTest
         EngineLoop.SetField(actor.GameplayAttributes, "m_values", new Dictionary<WQGameplayAttributes.AttributeType, float> { { WQGameplayAttributes.AttributeType.HitPoints, hitPoints } });
     }
 
+    /// <summary>A counter as the save data keeps it.</summary>
+    static int Saved(WQWarriorStats stats, string counter)
+    {
+        return (int)typeof(WQWarriorStats).GetField(counter, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(stats);
+    }
+
     static void Send(string type, object data)
     {
         MessageDispatcher.SendMessage(null, type, data, EnumMessageDelay.IMMEDIATE);
@@ -57,13 +63,13 @@ public class WarriorProgressionTests : EngineTest
         Assert.Equal(113, warrior.Attributes.ExperiencePoints);
         Assert.Equal(27, warrior.Attributes.HitPoints);
         Assert.Equal(5, warrior.Stats.DamageDealt);
-        Assert.Equal(1, warrior.Stats.SuccessfulDungeons);
+        Assert.Equal(1, Saved(warrior.Stats, "m_successfulDungeons"));
 
         warrior.HandleDungeonCompleted(new DungeonGameplayEndData(DungeonGameplayEndData.DungeonResult.Quit), actor, dungeonStats, out injury, out xp);
         Assert.Equal(0, xp);
         Assert.Equal(113, warrior.Attributes.ExperiencePoints);
-        Assert.Equal(2, warrior.Stats.DungeonsCompleted);
-        Assert.Equal(1, warrior.Stats.SuccessfulDungeons);
+        Assert.Equal(2, Saved(warrior.Stats, "m_dungeonsCompleted"));
+        Assert.Equal(1, Saved(warrior.Stats, "m_successfulDungeons"));
     }
 
     [Fact]
@@ -86,7 +92,7 @@ public class WarriorProgressionTests : EngineTest
         Assert.DoesNotContain(ribs, warrior.Injuries);
         Assert.Contains(knee, warrior.Injuries);
         Assert.Equal(0, knee.SuccessfulDungeonCompletions);
-        Assert.Equal(0, warrior.Stats.SuccessfulDungeons);
+        Assert.Equal(0, Saved(warrior.Stats, "m_successfulDungeons"));
         Assert.Equal(20, warrior.Stats.DamageDealt);
     }
 
@@ -166,8 +172,8 @@ public class WarriorProgressionTests : EngineTest
         Send("DUNGEON__KNOCKED_DOWN", actor);
         Send("DUNGEON__KNOCKED_DOWN", ally);
 
-        Assert.Equal(new[] { 2, 1, 11, 7, 1, 3, 2, 6, 1 }, new[] { stats.Hits, stats.Misses, stats.DamageDealt, stats.HighestSingleHitDamage,
-            stats.Kills, stats.DamageRecieved, stats.DamageDeflected, stats.DamageHealed, stats.TimesKnockedDown });
+        Assert.Equal(new[] { 2, 1, 11, 7, 1, 3, 2, 6, 1 }, new[] { Saved(stats, "m_hits"), Saved(stats, "m_misses"), stats.DamageDealt, stats.HighestSingleHitDamage,
+            Saved(stats, "m_kills"), stats.DamageRecieved, stats.DamageDeflected, stats.DamageHealed, stats.TimesKnockedDown });
 
         WQWarriorGameplayStats.RemoveGameplayStats(actor);
         Send("DUNGEON__KNOCKED_DOWN", actor);
@@ -193,7 +199,7 @@ public class WarriorProgressionTests : EngineTest
         Send("GAMEPLAY__COMBAT_RESULT", new CombatResult(actor, enemy, 6, false, true, false));
 
         WQWarriorStats stats = actor.GetComponent<WQWarriorGameplayStats>().Stats;
-        Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { stats.Hits, stats.DamageDealt, stats.HighestSingleHitDamage, stats.Kills });
+        Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { Saved(stats, "m_hits"), stats.DamageDealt, stats.HighestSingleHitDamage, Saved(stats, "m_kills") });
     }
 
     [Fact]
