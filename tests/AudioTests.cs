@@ -130,7 +130,7 @@ public class AudioTests : EngineTest
         Transform creator = Object.FindObjectOfType<DynamicSoundGroupCreator>().transform;
         Transform light = Assert.Single(creator.Cast<Transform>(), t => t.name == "Light");
         Assert.Equal(3, light.childCount);
-        Assert.Equal(5, creator.childCount);   // Male, Light, Door, Select, Deselect
+        Assert.Equal(6, creator.childCount);   // Male, Light, Door, Select, Deselect, Fire
     }
 
     [Fact]
@@ -189,6 +189,29 @@ public class AudioTests : EngineTest
         sound.Refresh(new SurfaceTurnData(new List<Surface> { new Surface(water, near) }));
         Assert.True(sound.Complete);
         Assert.Same(first.transform, sound.Transform);
+    }
+
+    static void SurfaceTurn(params RoomTile[] fireTiles)
+    {
+        var fire = Resources.Load<SurfaceTypeData>("SurfaceTypes/Fire");
+        Send(GameplayMessages.SURFACE_TURN_ENDED, new SurfaceTurnData(fireTiles.Select(tile => new Surface(fire, tile)).ToList()));
+    }
+
+    [Fact]
+    public void NearFireTilesPlayOneLoopingSoundAFarOneASecondAndBothFadeWhenTheFireIsOut()
+    {
+        StartDungeon();
+        RoomTile first = Tile(0f, 0f), near = Tile(2f, 0f), far = Tile(9f, 0f);
+
+        SurfaceTurn(first, near);
+        Assert.Equal("Fire/Fire/(0.0, 0.0, 0.0)/Surfaces/", Played(Assert.Single(MasterAudio.Played)));
+        SurfaceTurn(first, near, far);
+        Assert.Equal(new[] { "(0.0, 0.0, 0.0)", "(9.0, 0.0, 0.0)" }, MasterAudio.Played.Select(s => s.Position.ToString()));
+        Assert.All(MasterAudio.Played, s => Assert.True(s.Playing));
+
+        SurfaceTurn();
+        EngineLoop.RunSeconds(1.1f);
+        Assert.All(MasterAudio.Played, s => Assert.False(s.Playing));
     }
 
     [Fact]
