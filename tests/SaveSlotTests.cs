@@ -42,6 +42,7 @@ public class SaveSlotTests : EngineTest
             new[] { "m_saveNameLabel", "m_goldAmountLabel", "m_completionLabel", "m_regionLabel", "m_emptyLabel" }.Select(f => Label(0, f)));
         Assert.Equal(new[] { null, "Empty" }, new[] { Label(1, "m_saveNameLabel"), Label(1, "m_emptyLabel") });
         Assert.False(m_scene.SlotButtons[0].transform.Find("Corrupt").gameObject.activeSelf);
+        Assert.Single(Object.FindObjectsOfType<IAPController>());   // the scene's instance, not the prefab
     }
 
     [Fact]

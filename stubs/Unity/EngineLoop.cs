@@ -53,8 +53,7 @@ namespace UnityEngine
         public static void LoadScene(string name, Action build)
         {
             var made = new List<GameObject>();
-            s_building = made;
-            try { BuildAsset(build); } finally { s_building = null; }
+            BuildAsset(() => { s_building = made; build(); });
             foreach (GameObject go in made) { go.m_isAsset = false; Register(go); }
             SceneManager.SetActive(name);
             foreach (GameObject go in made.Where(g => g.transform.parent == null)) Activate(go);
@@ -68,8 +67,8 @@ namespace UnityEngine
             f.SetValue(target, value);
         }
 
-        /// <summary>Builds a prefab asset: objects made inside build are not in the scene and get no
-        /// lifecycle calls until they are instantiated.</summary>
+        /// <summary>Builds a prefab asset: objects made inside build are not in the scene (even while a
+        /// scene is built) and get no lifecycle calls until they are instantiated.</summary>
         public static GameObject Prefab(string name, Action<GameObject> build)
         {
             GameObject go = null;
@@ -79,8 +78,10 @@ namespace UnityEngine
         internal static void BuildAsset(Action build)
         {
             bool was = BuildingAsset;
+            List<GameObject> scene = s_building;
             BuildingAsset = true;
-            try { build(); } finally { BuildingAsset = was; }
+            s_building = null;
+            try { build(); } finally { BuildingAsset = was; s_building = scene; }
         }
 
         /// <summary>Runs the action once the given seconds of real time have passed (device answers).</summary>
