@@ -28,11 +28,12 @@ public class SettingsTests : EngineTest
         MasterAudio.PlaylistMasterVolume = 0.4f;
         MasterAudio.MasterVolumeLevel = 0.7f;
         HapticFeedbackWrapper.HapticEnabled = true;
+        Application.systemLanguage = SystemLanguage.Spanish;   // the device's, which the terms have
         StartPreferences();
-        Assert.Equal(("English", 0.4f, 0.7f), (PlayerPrefs.GetString("LANGUAGE"), PlayerPreferencesManager.GetMusicVolume(), PlayerPreferencesManager.GetFXVolume()));
+        Assert.Equal(("Spanish", 0.4f, 0.7f), (PlayerPrefs.GetString("LANGUAGE"), PlayerPreferencesManager.GetMusicVolume(), PlayerPreferencesManager.GetFXVolume()));
         Assert.True(PlayerPreferencesManager.GetHapticsValue() && PlayerPrefs.HasKey(PlayerPreferencesManager.RATE_APP_REMINDER));
 
-        PlayerPreferencesManager.SetLanguage("Spanish");
+        PlayerPreferencesManager.SetLanguage("English");
         PlayerPreferencesManager.SetMusicVolume(0.2f);
         PlayerPreferencesManager.SetFXVolume(0.3f);
         PlayerPreferencesManager.SetHapticsValue(false);
@@ -41,8 +42,9 @@ public class SettingsTests : EngineTest
         EngineLoop.Reset(DataPath);   // the next launch
         m_volumes.Clear();
         HapticFeedbackWrapper.HapticEnabled = true;
+        Application.systemLanguage = SystemLanguage.Spanish;
         StartPreferences();
-        Assert.Equal(("Spanish", false), (LocalizationManager.CurrentLanguage, HapticFeedbackWrapper.HapticEnabled));
+        Assert.Equal(("English", false), (LocalizationManager.CurrentLanguage, HapticFeedbackWrapper.HapticEnabled));
         Assert.Equal((0.2f, 0.3f), Broadcast());
     }
 

@@ -30,11 +30,14 @@ namespace I2.Loc
             List<string[]> rows = ParseCsv(file.text);
             s_languages.AddRange(rows[0].Skip(1));
             foreach (string[] row in rows.Skip(1)) s_terms[row[0]] = row.Skip(1).ToArray();
+            // It starts in the device's language when the terms have it, else in the first.
+            string device = Application.systemLanguage.ToString();
+            s_current = s_languages.Contains(device) ? device : s_languages.FirstOrDefault();
         }
 
         public static string CurrentLanguage
         {
-            get { EnsureLoaded(); return s_current ?? s_languages.FirstOrDefault(); }
+            get { EnsureLoaded(); return s_current; }
             set
             {
                 EnsureLoaded();
