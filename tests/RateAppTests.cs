@@ -8,6 +8,11 @@ public class RateAppTests : EngineTest
 {
     public RateAppTests()
     {
+        LoadMap();
+    }
+
+    static void LoadMap()
+    {
         EngineLoop.LoadScene("Map", () => new GameObject("RateApp").AddComponent<WQRateApp>());
     }
 
@@ -45,11 +50,13 @@ public class RateAppTests : EngineTest
     }
 
     [Fact]
-    public void ARatedGameIsNotAskedAgain()
+    public void APlayerWhoSaidNoIsNotAskedAgainAfterARestart()
     {
-        RateBox.Instance.Statistics.DialogIsRated = true;
+        RateBox.Instance.PlayerAnswer = RateBox.Answer.Never;
         Send("MD03", true);
-        Send("MD03", true);
+        EngineLoop.Reset(DataPath);   // the next launch
+        LoadMap();
+        for (int i = 0; i < 5; i++) Send("MD03", true);
         Assert.Equal((0, -1), (Prompts(), PlayerPreferencesManager.GetRateAppReminder()));
     }
 }

@@ -30,9 +30,18 @@ namespace PaperPlaneTools
         }
     }
 
+    /// <summary>What the player has answered; kept in PlayerPrefs between starts.</summary>
     public class RateBoxStatistics
     {
-        public bool DialogIsRated { get; set; }
-        public bool DialogIsRejected { get; set; }
+        public bool DialogIsRated
+        {
+            get { return PlayerPrefs.GetInt("RateBox.DialogIsRated") == 1; }
+            set { PlayerPrefs.SetInt("RateBox.DialogIsRated", value ? 1 : 0); }
+        }
+        public bool DialogIsRejected
+        {
+            get { return PlayerPrefs.GetInt("RateBox.DialogIsRejected") == 1; }
+            set { PlayerPrefs.SetInt("RateBox.DialogIsRejected", value ? 1 : 0); }
+        }
     }
 }
