@@ -9,8 +9,12 @@ public class HardwareBackButton : Singleton<HardwareBackButton>
 {
     private readonly List<Action> m_listeners = new List<Action>();
 
+    /// <summary>
+    /// A listener already listed moves to the newest place.
+    /// </summary>
     public static void AddListener( Action listener )
     {
+        Instance.m_listeners.Remove( listener );
         Instance.m_listeners.Add( listener );
     }
 

@@ -57,7 +57,10 @@ public class PopupTests : EngineTest
     {
         LoadPopups();
         Show("MAP__SHOW_POPUP_TWO_BUTTONS");
+        Show("MAP__SHOW_POPUP_TWO_BUTTONS");   // shown again while open
         Input.PressKey(KeyCode.Escape);
+        EngineLoop.RunSeconds(1f);
+        Input.PressKey(KeyCode.Escape);   // the popup is closed: nothing listens
         EngineLoop.RunSeconds(1f);
         Assert.Equal("No", m_ran.Single());
     }
