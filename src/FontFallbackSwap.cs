@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the text font's fallback in step with the current language. One instance lives for the
-/// whole game; the per-language fallback fonts are not in this repository.
+/// The one object, kept across scene loads, that Create makes on its first call and returns after.
+/// It does nothing else: the per-language fallback fonts are not in this repository.
 /// </summary>
 public class FontFallbackSwap : MonoBehaviour
 {
