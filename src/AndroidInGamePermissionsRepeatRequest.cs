@@ -3,8 +3,9 @@ using I2.Loc;
 using UnityEngine;
 
 /// <summary>
-/// Variant started after an earlier denial: it either shows the rationale popup and asks once more,
-/// or shows the "do not show" popup and resolves as Fail once the popup is dismissed.
+/// Variant started after an earlier denial: it resolves Success when every permission has since been
+/// granted; else it either shows the rationale popup and asks once more, or shows the "do not show"
+/// popup and resolves as Fail once the popup is dismissed.
 /// </summary>
 public class AndroidInGamePermissionsRepeatRequest : AndroidInGamePermissionsRequest
 {
@@ -32,7 +33,11 @@ public class AndroidInGamePermissionsRepeatRequest : AndroidInGamePermissionsReq
 	#region Public methods
 	public override void StartRequestProcess()
 	{
-		if ( ShouldRequestPermissionAgain() )
+		if ( ArePermissionsGranted() )
+		{
+			ResolvePermissions ( RequestPermissionResult.Success );
+		}
+		else if ( ShouldRequestPermissionAgain() )
 		{
 			m_displayPopupMethod ( m_popupTitleTerm, m_popupDescriptionTerm, DoSecondRequest );
 		}

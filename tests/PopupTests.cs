@@ -154,6 +154,13 @@ public class PopupTests : EngineTest
     public void RepeatRequestExplainsAndAsksAgainWhileARationaleMayShow()
     {
         Assert.Equal(AndroidInGamePermissionsRequest.RequestPermissionResult.Success, RepeatAccountsRequest(true, "Google Play Games"));
+
+        // Granted since: a later repeat request resolves Success at once, with no popup.
+        AndroidInGamePermissionsRequest.RequestPermissionResult? result = null;
+        new AndroidInGamePermissionsRepeatRequest("Menus/GET_ACCOUNTS_PERMISSION_TITLE", "Menus/GET_ACCOUNTS_PERMISSION_DESCRIPTION", r => result = r,
+            (title, description, onAccept) => m_ran.Add(title), "Menus/GET_ACCOUNTS_CANT_REQUEST_TITLE", "Menus/GET_ACCOUNTS_CANT_REQUEST_DESCRIPTION",
+            AN_Permission.GET_ACCOUNTS).StartRequestProcess();
+        Assert.Equal((AndroidInGamePermissionsRequest.RequestPermissionResult.Success, 0), (result.Value, m_ran.Count));
     }
 
     [Fact]
