@@ -49,6 +49,8 @@ public class LoadingScreen : MonoBehaviour
     private LoadingScreenDataScriptable m_defaultLoadingScreen;
     #endregion Serialized Fields
 
+    private Tween m_hideTween;
+
     #region Enum Definition
     public enum LoadingScreenType
     {
@@ -76,12 +78,14 @@ public class LoadingScreen : MonoBehaviour
     public void Show( LoadingScreenConfig config, Action onComplete )
     {
         SetData( config, m_defaultLoadingScreen );
+        m_contentGroup.alpha = 1f;
         Activate( onComplete );
     }
 
     public void Show( Action onComplete )
     {
         SetData( m_defaultLoadingScreen );
+        m_contentGroup.alpha = 1f;
         Activate( onComplete );
     }
 
@@ -96,9 +100,8 @@ public class LoadingScreen : MonoBehaviour
 
     public void Hide()
     {
-        // The object is deactivated only after the fade ends, so a Show during this fade can be
-        // switched off by this callback.
-        m_fadeGroup.DOFade( 0f, FADE_TIME )
+        // The object is deactivated only after the fade ends; a Show during this fade kills it.
+        m_hideTween = m_fadeGroup.DOFade( 0f, FADE_TIME )
                    .OnComplete
                    (
                        () =>
@@ -181,6 +184,7 @@ public class LoadingScreen : MonoBehaviour
 
     private void Activate( Action onComplete )
     {
+        m_hideTween?.Kill();
         // The spinner must be activated before the root so it starts spinning as the fade begins.
         m_loadingSpinner.gameObject.SetActive( true );
         m_loadingSpinner.Show();

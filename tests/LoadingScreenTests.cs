@@ -106,6 +106,14 @@ public class LoadingScreenTests : EngineTest
         EngineLoop.RunSeconds(2.1f);
         Assert.Equal((true, 1f, "Enjoying the game?"), (refreshed, m_content.alpha, m_title.text));
         Assert.Same(m_default.Data.Image, m_image.texture);
+
+        // Shown again while an image-only screen fades out: the screen stays, with its texts.
+        m_screen.ShowImageOnly(() => { });
+        m_screen.Hide();
+        EngineLoop.RunSeconds(1f);
+        m_screen.Show(() => { });
+        EngineLoop.RunSeconds(2.1f);
+        Assert.Equal((true, 1f, 1f), (m_screen.gameObject.activeSelf, m_fade.alpha, m_content.alpha));
     }
 
     [Fact]
