@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using FullInspector;
 using InControl;
@@ -36,5 +37,7 @@ public class ToolsTests : EngineTest
         Assert.Equal(typeof(Light), type);
         Assert.Equal(light, new TypeSpecifier<Component>(typeof(Light)));
         Assert.NotEqual(light, (TypeSpecifier<Component>)typeof(Animation));
+        // Specifiers with no Type are equal, so a set holds one of them.
+        Assert.Single(new HashSet<TypeSpecifier<Component>> { new TypeSpecifier<Component>(), (Type)null });
     }
 }

@@ -82,7 +82,7 @@ namespace FullInspector {
         }
 
         public override int GetHashCode() {
-            return Type.GetHashCode();
+            return Type == null ? 0 : Type.GetHashCode();
         }
     }
 }
