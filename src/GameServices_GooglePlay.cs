@@ -262,6 +262,11 @@ public class GameServices_GooglePlay : IGameServices
 
     private void OnConnected()
     {
+        // A reconnect submits no scores, so a leaderboard asked for while signed out opens here.
+        if(m_previouslyConnectedThisSession)
+        {
+            _ShowLeaderboard(m_leaderboardToShow);
+        }
         // Local scores are pushed before scores and achievements are loaded so the loaded values
         // include what this device holds.
         if(!m_previouslyConnectedThisSession)
@@ -378,8 +383,8 @@ public class GameServices_GooglePlay : IGameServices
     // open it or not.
     private void OnScoreSubmited(GP_LeaderboardResult result)
     {
-        // A leaderboard requested while signed out is opened only once a score submission
-        // completes after connecting.
+        // A leaderboard requested before the session's first connection is opened once a score
+        // submission completes after connecting.
         if(!string.IsNullOrEmpty(m_leaderboardToShow))
         {
             _Show(m_leaderboardToShow);

@@ -44,6 +44,11 @@ public class GameServicesTests : EngineTest
         service.SignOut();
         Assert.Equal(0, Achievements["steps"].CurrentSteps);
         Assert.Equal(new[] { "in", "out" }, m_events);
+
+        // Signed out, a leaderboard asked for signs in again and opens.
+        service.ShowLeaderboard("time");
+        EngineLoop.RunSeconds(2f);
+        Assert.Contains("[Google Play] leaderboard screen: time", Debug.Lines);
     }
 
     [Fact]
