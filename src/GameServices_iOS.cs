@@ -19,7 +19,7 @@ public class GameServices_iOS : IGameServices
 
     /// <summary>
     /// Set when achievements are requested before authentication; SubmitAchievements clears it and
-    /// opens the UI after a successful sign-in.
+    /// opens the UI after a successful sign-in, and a failed sign-in clears it.
     /// </summary>
     private bool m_pendingAchievementsShow = false;
 
@@ -258,9 +258,10 @@ public class GameServices_iOS : IGameServices
         }
         else
         {
-            // Clears any leaderboard request so a failed sign-in does not open it after a later
-            // score report.
+            // Clears any leaderboard or achievements request so a failed sign-in does not open it
+            // after a later score report or sign-in.
             Reset();
+            m_pendingAchievementsShow = false;
 
             if(m_onSignInFailed != null)
             {
