@@ -301,6 +301,10 @@ public class GameServices_GooglePlay : IGameServices
 
         if (m_previousConnectionResultCode != GP_ConnectionResultCode.SUCCESS)
         {
+            // A failed sign-in drops the leaderboard or achievements request it was made for, so a
+            // later sign-in does not open it.
+            Reset();
+            m_pendingAchievementsShow = false;
             // Invoked without a null check, unlike the other callbacks, so Initialise must receive
             // a non-null onSignInFailed.
             m_onSignInFailed();
