@@ -78,7 +78,7 @@ public static class DungeonMessages
     public const string ENGAGEMENT_START = "DUNGEON__ENGAGEMENT_START";
     public const string ENGAGEMENT_END = "DUNGEON__ENGAGEMENT_END";
     public const string POST_ENGAGEMENT = "DUNGEON__POST_ENGAGEMENT";
-    public const string POST_ENGAGEMENT_AP_CHANGE = "DUNGEON__POST_ENGAGEMENT";
+    public const string POST_ENGAGEMENT_AP_CHANGE = "DUNGEON__POST_ENGAGEMENT_AP_CHANGE";
     public const string ENGAGEMENT_CHAIN_COMPLETE = "DUNGEON__ENGAGEMENT_CHAIN_COMPLETE";
     /// <summary>
     /// Session control requests: exit, quit, restart, restart from save, quit to title and
