@@ -219,12 +219,12 @@ public class MapRegionQuestManager
 	}
 
 	/// <summary>
-	/// Random quests are searched first, then region quests; null when the display data matches
-	/// neither.
+	/// Random quests are searched first, then region quests; null when the object is no tracked
+	/// dungeon or its display data matches neither.
 	/// </summary>
 	public MapDungeonQuest GetDataFor (GameObject targetObject)
 	{
-		var displayData = GetDungeonInstance(targetObject).Data;
+		var displayData = GetDungeonInstance(targetObject)?.Data;
 		if (displayData != null)
 		{
 			var randomQuest = m_stateRegion.ConfigData.RandomQuests.FirstOrDefault(dungeon => dungeon.DungeonDisplay == displayData);
@@ -246,7 +246,8 @@ public class MapRegionQuestManager
 
 	/// <summary>
 	/// Expects the current place to be a tracked dungeon. Completing a generic or arena dungeon
-	/// spawns a replacement in the same area before the old one is marked complete and removed.
+	/// spawns a replacement in the same area, when a spot is free, before the old one is marked
+	/// complete and removed.
 	/// </summary>
 	public GameObject CompleteCurrentQuest (MapRegionData currentRegion, List<MapRegionConfigData> regions)
 	{
@@ -260,7 +261,12 @@ public class MapRegionQuestManager
 				break;
 			case MapDungeonQuest.eDungeonType.Generic:
 			case MapDungeonQuest.eDungeonType.Arena:
-				m_stateRegion.ConfigData.RandomQuests.Add(AddRandomDungeonInArea(dungeon.Area, currentRegion, regions));
+				// No replacement is stored when the area has no free spot left.
+				var replacement = AddRandomDungeonInArea(dungeon.Area, currentRegion, regions);
+				if (replacement != null)
+				{
+					m_stateRegion.ConfigData.RandomQuests.Add(replacement);
+				}
 				dungeonInstance.SetDungeonComplete(m_dungeonView, true);
 				break;
 		}
@@ -295,7 +301,8 @@ public class MapRegionQuestManager
 				GetDungeonInstance(quest.DungeonDisplay).SetDungeonComplete(m_dungeonView, true, true);
 			}
 		}
-		m_stateRegion.ConfigData.RandomQuests.AddRange(newQuests);
+		// A replacement that found no free spot is null and is not stored.
+		m_stateRegion.ConfigData.RandomQuests.AddRange(newQuests.Where(newQuest => newQuest != null));
 		// Purges the replaced quests, which SetDungeonComplete has just flagged completed.
 		RemoveCompletedQuestsFromSaveData();
 	}
