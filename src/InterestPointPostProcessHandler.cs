@@ -37,7 +37,7 @@ public class InterestPointPostProcessHandler
         m_behaviour = Camera.main.gameObject.GetComponent<PostProcessingBehaviour>();
         m_srcProfile = m_behaviour.profile;
         // Works on a copy of the camera profile so tweening never writes into the shared asset;
-        // Destroy frees the copy.
+        // Destroy gives the camera its profile back and frees the copy.
         m_profileInstance = UnityEngine.Object.Instantiate(m_srcProfile);
         m_behaviour.profile = m_profileInstance;
         m_vignetterSettings = m_profileInstance.vignette.settings;
@@ -91,7 +91,9 @@ public class InterestPointPostProcessHandler
         MessageDispatcherUtility.RemoveListeners(m_listeners, true);
 
         m_onComplete = null;
+        DOTween.Kill(this);
 
+        m_behaviour.profile = m_srcProfile;
         m_behaviour = null;
         m_srcProfile = null;
         UnityEngine.Object.Destroy(m_profileInstance);
@@ -109,6 +111,8 @@ public class InterestPointPostProcessHandler
 
     public void EnableIPPostProcess(bool enable, float time, Action onComplete = null)
     {
+        // A fade still running is dropped, so its completion cannot switch the new state off.
+        DOTween.Kill(this);
         if (enable)
         {
             // Values are reset before the effects are enabled, so each blend-in starts from no
@@ -121,15 +125,15 @@ public class InterestPointPostProcessHandler
             // and that one never runs.
             m_onComplete = onComplete;
             // Only the vignette tween reports completion; both tweens share the same duration.
-            DOTween.To(m_getAlpha, m_setAlpha, m_vignetterSettings.intensity, time).OnComplete(OnTweenComplete);
-            DOTween.To(m_getFocalLenght, m_setFocalLenght, m_DOFSettings.focalLength, time);
+            DOTween.To(m_getAlpha, m_setAlpha, m_vignetterSettings.intensity, time).SetTarget(this).OnComplete(OnTweenComplete);
+            DOTween.To(m_getFocalLenght, m_setFocalLenght, m_DOFSettings.focalLength, time).SetTarget(this);
         }
         else
         {
             m_onComplete = onComplete;
             // Effects are switched off only after the fade-out ends, so the fade remains visible.
-            DOTween.To(m_getAlpha, m_setAlpha, 0f, time).OnComplete(OnDisableComplete);
-            DOTween.To(m_getFocalLenght, m_setFocalLenght, 1f, time);
+            DOTween.To(m_getAlpha, m_setAlpha, 0f, time).SetTarget(this).OnComplete(OnDisableComplete);
+            DOTween.To(m_getFocalLenght, m_setFocalLenght, 1f, time).SetTarget(this);
         }
     }
 
