@@ -21,10 +21,10 @@ public class CombatAttacks : WeaponEffectStrikes {
         m_effectOffset = Vector3.zero;
         Action attackComplete = () => { onAttackComplete(engagementData, true); };
 
-        // With no effect, only the attacker's animation runs and HandleHit is never called, so no
-        // damage is applied here.
+        // With no effect, only the attacker's animation runs; its end processes every hit at once
+        // (hit id -1) before the attack completes.
         if (weaponEffect == null) {
-            (engagementData.Actor as WQActor).Animations.DoAttack(CombatHelper.WeaponDamageTypeToAnimAttackType(m_weaponData.DamageType), m_weaponData.NumAttacks, attackComplete);
+            (engagementData.Actor as WQActor).Animations.DoAttack(CombatHelper.WeaponDamageTypeToAnimAttackType(m_weaponData.DamageType), m_weaponData.NumAttacks, () => { HandleHit(-1); attackComplete(); });
         }
         else if (m_weaponData.EngagementData().EngagementAreaDimension == EngagementDevice.EngagementAreaDimension.One) {
             // A single-target effect is driven by the first attack, so attacks must hold at least
