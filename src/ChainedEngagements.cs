@@ -63,17 +63,17 @@ public class ChainedEngagements {
     /// </summary>
     public ChainedEngagement ShouldInitiateChainedEngagement(EngagementData data, DungeonGameBoard board) {
         DungeonActor attacker = data.Actor;
-        DungeonActor evenInitiallyChainedTarget = data.Targets.PrimaryTargets.Count > 0 ? data.Targets.PrimaryTargets[0].Actor : null;
+        DungeonActor primaryTarget = data.Targets.PrimaryTargets.Count > 0 ? data.Targets.PrimaryTargets[0].Actor : null;
         if (attacker.ActorState != DungeonActor.State.Dead) {
-            WQChainedEngagementDeviceData chainedEngagementAttacker = ShouldInitiateChainedEngagement(attacker, evenInitiallyChainedTarget, board, m_currentChain, m_rootEngagementData);
+            WQChainedEngagementDeviceData chainedEngagementAttacker = ShouldInitiateChainedEngagement(attacker, primaryTarget, board, m_currentChain, m_rootEngagementData);
             if (chainedEngagementAttacker != null) {
-                return new ChainedEngagement(attacker, evenInitiallyChainedTarget, chainedEngagementAttacker);
+                return new ChainedEngagement(attacker, primaryTarget, chainedEngagementAttacker);
             }
-            else if (evenInitiallyChainedTarget != null) {
+            else if (primaryTarget != null) {
                 // Roles are swapped here, so the target becomes the attacker of the follow-up.
-                WQChainedEngagementDeviceData chainedEngagmentTarget = ShouldInitiateChainedEngagement(evenInitiallyChainedTarget, attacker, board, m_currentChain, m_rootEngagementData);
+                WQChainedEngagementDeviceData chainedEngagmentTarget = ShouldInitiateChainedEngagement(primaryTarget, attacker, board, m_currentChain, m_rootEngagementData);
                 if (chainedEngagmentTarget != null) {
-                    return new ChainedEngagement(evenInitiallyChainedTarget, attacker, chainedEngagmentTarget);
+                    return new ChainedEngagement(primaryTarget, attacker, chainedEngagmentTarget);
                 }
             }
         }
@@ -184,8 +184,8 @@ public class ChainedEngagements {
     /// <summary>
     /// Passing any single range check is enough; an empty list of checks always fails.
     /// </summary>
-    bool PassesARangeCheck(DungeonActor actor, WQChainedEngagementDeviceData chainedEngagementDevce) {
-        foreach (WQChainedEngagementRangeCheck rangeCheck in chainedEngagementDevce.InitialRangeChecks) {
+    bool PassesARangeCheck(DungeonActor actor, WQChainedEngagementDeviceData chainedEngagementDeviceData) {
+        foreach (WQChainedEngagementRangeCheck rangeCheck in chainedEngagementDeviceData.InitialRangeChecks) {
             if (PassesRangeCheck(actor, rangeCheck)) {
                 return true;
             }

@@ -38,7 +38,7 @@ public abstract class IAPCallbacks : MonoBehaviour
     {
     }
 
-    public virtual void OnPPurchaseFail(Product item, PurchaseFailureReason r)
+    public virtual void OnPurchaseFail(Product item, PurchaseFailureReason r)
     {
         Debug.Log("Purchase failed: " + item.definition.id);
         Debug.Log(r);

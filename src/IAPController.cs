@@ -92,7 +92,7 @@ public class IAPController : MonoBehaviour, IStoreListener
 
     public void OnPurchaseFailed( Product product, PurchaseFailureReason reason )
     {
-        m_callbacks.OnPPurchaseFail( product, reason );
+        m_callbacks.OnPurchaseFail( product, reason );
     }
 
     public void OnPurchaseDeferred( Product product )

@@ -17,7 +17,7 @@ public class LoadingScreen : MonoBehaviour
     /// </summary>
     public const float FADE_TIME = 2f;
 
-    private const string CONTINUE_LOC_IDE = "LOADING_SCREEN_CONTINUE";
+    private const string CONTINUE_LOC_ID = "LOADING_SCREEN_CONTINUE";
     #endregion Constants
 
     #region Serialized Fields
@@ -152,7 +152,7 @@ public class LoadingScreen : MonoBehaviour
         {
             m_loadingSpinner.gameObject.SetActive( false );
             m_button.gameObject.SetActive( true );
-            m_button.ShowButton( CONTINUE_LOC_IDE, messageToSendOnContinue, true );
+            m_button.ShowButton( CONTINUE_LOC_ID, messageToSendOnContinue, true );
         } );
     }
 

@@ -12,7 +12,7 @@ public class PickSaveScreen : MonoBehaviour
 	#region Consts
 	private const string DELETE_SLOT_TITLE_LOC_ID = "TitleMenu/DELETE_SLOT_TITLE_LOC_ID";
 	private const string DELETE_SLOT_MESSAGE_LOC_ID = "TitleMenu/DELETE_SLOT_MESSAGE_LOC_ID";
-	private const string CONFIRM_DELTE_LOC_ID = "TitleMenu/CONFIRM_DELETE_LOC_ID";
+	private const string CONFIRM_DELETE_LOC_ID = "TitleMenu/CONFIRM_DELETE_LOC_ID";
 	private const string CANCEL_DELETE_LOC_ID = "TitleMenu/CANCEL_DELETE_LOC_ID";
 	private const string CREATE_SLOT_TITLE_LOC_ID = "TitleMenu/CREATE_SLOT_TITLE_LOC_ID";
 	private const string NEW_GAME_SLOT_MESSAGE_LOC_ID = "TitleMenu/NEW_GAME_SLOT_MESSAGE_LOC_ID";
@@ -295,7 +295,7 @@ public class PickSaveScreen : MonoBehaviour
 		var description = LocalizationManager.GetTermTranslation ( DELETE_SLOT_MESSAGE_LOC_ID );
 		// The slot number is zero-based, so the first slot appears as "0".
 		description = description.Replace ( "##SLOTNUMBER", i.ToString () );
-		var yes = LocalizationManager.GetTermTranslation ( CONFIRM_DELTE_LOC_ID );
+		var yes = LocalizationManager.GetTermTranslation ( CONFIRM_DELETE_LOC_ID );
 		var no = LocalizationManager.GetTermTranslation ( CANCEL_DELETE_LOC_ID );
 		var popup = new PopupData ( title, description, yes, no, delegate ()
 		{

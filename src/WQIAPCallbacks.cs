@@ -70,9 +70,9 @@ public class WQIAPCallbacks : IAPCallbacks
         }
     }
 
-    public override void OnPPurchaseFail(Product item, PurchaseFailureReason r)
+    public override void OnPurchaseFail(Product item, PurchaseFailureReason r)
     {
-        base.OnPPurchaseFail(item, r);
+        base.OnPurchaseFail(item, r);
 
         PopupData data = new PopupData(
             LocalizationManager.GetTermTranslation(IAP_PURCHASE_FAIL_TITLE),

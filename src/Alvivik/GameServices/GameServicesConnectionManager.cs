@@ -21,7 +21,7 @@ namespace Alvivik.GameServices
         public event Action OnSignedOut;
 
         bool m_isManualSignIn = false;
-        public bool IsIsManualSignIn { get { return m_isManualSignIn; } }
+        public bool IsManualSignIn { get { return m_isManualSignIn; } }
 
         IGameServicesConnection m_connection = new GameServicesConnection_GooglePlay();
         
