@@ -11,7 +11,7 @@ public class AndroidInGamePermissionsRepeatRequest : AndroidInGamePermissionsReq
 {
 	#region Fields
 	string m_doNotShowPopupTitleTerm;
-	string m_doNotShowPopupTitleDescription;
+	string m_doNotShowPopupDescriptionTerm;
 	#endregion
 
 	#region Constructors
@@ -21,12 +21,12 @@ public class AndroidInGamePermissionsRepeatRequest : AndroidInGamePermissionsReq
 		Action<RequestPermissionResult> onPermissionResolved,
 		Action<string, string, Action> displayPopupMethod,
 		string doNotShowPopupTitleTerm,
-		string doNotShowPopupTitleDescription,
+		string doNotShowPopupDescriptionTerm,
 		params AN_Permission[] permissions
 	) : base ( popupTitleTerm, popupDescriptionTerm, onPermissionResolved, displayPopupMethod, permissions )
 	{
 		m_doNotShowPopupTitleTerm = doNotShowPopupTitleTerm;
-		m_doNotShowPopupTitleDescription = doNotShowPopupTitleDescription;
+		m_doNotShowPopupDescriptionTerm = doNotShowPopupDescriptionTerm;
 	}
 	#endregion
 
@@ -43,7 +43,7 @@ public class AndroidInGamePermissionsRepeatRequest : AndroidInGamePermissionsReq
 		}
 		else
 		{
-			m_displayPopupMethod ( m_doNotShowPopupTitleTerm, m_doNotShowPopupTitleDescription, FailRequest );
+			m_displayPopupMethod ( m_doNotShowPopupTitleTerm, m_doNotShowPopupDescriptionTerm, FailRequest );
 		}
 	}
 	#endregion

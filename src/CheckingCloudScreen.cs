@@ -125,16 +125,16 @@ public class CheckingCloudScreen : MonoBehaviour
 
 	public void OnDisableCloudPressed()
 	{
-		var titleTitle = LocalizationManager.GetTermTranslation ( DISABLE_CLOUD_TITLE_TEXT_ID );
-		var titleBody = LocalizationManager.GetTermTranslation ( DISABLE_CLOUD_BODY_TEXT_ID );
-		var titleOk = LocalizationManager.GetTermTranslation ( OK_TEXT_ID );
-		var titleCancel = LocalizationManager.GetTermTranslation ( CANCEL_TEXT_ID );
+		var title = LocalizationManager.GetTermTranslation ( DISABLE_CLOUD_TITLE_TEXT_ID );
+		var body = LocalizationManager.GetTermTranslation ( DISABLE_CLOUD_BODY_TEXT_ID );
+		var ok = LocalizationManager.GetTermTranslation ( OK_TEXT_ID );
+		var cancel = LocalizationManager.GetTermTranslation ( CANCEL_TEXT_ID );
 
 		m_popupData = new PopupData (
-				titleTitle,
-				titleBody,
-				titleOk,
-				titleCancel,
+				title,
+				body,
+				ok,
+				cancel,
 				new Action( ()=> { SaveDataManager.DisableCloudSave(); }),
 				null
 		);

@@ -101,16 +101,16 @@ public class CombatResolution : EngagementResolution {
 
         // Each hit misses on its own roll and misses become 0, which CombatAttack treats as a hit
         // that will not land.
-        return damage.Select(death => UnityEngine.Random.value < hitChance ? death : 0).ToList();
+        return damage.Select(hitDamage => UnityEngine.Random.value < hitChance ? hitDamage : 0).ToList();
     }
 
     List<bool> CreateBooleanList(float trueChance, int numEntries) {
-        List<bool> criticals = new List<bool>();
+        List<bool> values = new List<bool>();
 
         for (int index = 0; index < numEntries; ++index) {
-            criticals.Add(UnityEngine.Random.value < trueChance);
+            values.Add(UnityEngine.Random.value < trueChance);
         }
 
-        return criticals;
+        return values;
     }
 }

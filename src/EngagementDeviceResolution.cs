@@ -24,8 +24,8 @@ public class EngagementDeviceResolution : EngagementResolution {
     }
 
     void HandleEngagmentComplete(EngagementData data, Action<EngagementData, bool> onEngagementComplete) {
-        DeviceSurfaceData engagementData = ((data.Device as HasDeviceData).DeviceData as HasEngagementData).EngagementData().DeviceSurfacesData();
-        MessageDispatcher.SendMessage(this, "GAMEPLAY__SURFACE_TARGETED", new SurfaceTargets(engagementData, data.Targets), EnumMessageDelay.IMMEDIATE);
+        DeviceSurfaceData surfacesData = ((data.Device as HasDeviceData).DeviceData as HasEngagementData).EngagementData().DeviceSurfacesData();
+        MessageDispatcher.SendMessage(this, "GAMEPLAY__SURFACE_TARGETED", new SurfaceTargets(surfacesData, data.Targets), EnumMessageDelay.IMMEDIATE);
         onEngagementComplete(data, true);
     }
 }

@@ -177,9 +177,9 @@ public class GooglePlaySignInButton : MonoBehaviour
         }
     }
 
-    private void OnPermissionsResolved( AndroidInGamePermissionsRequest.RequestPermissionResult request )
+    private void OnPermissionsResolved( AndroidInGamePermissionsRequest.RequestPermissionResult result )
     {
-        if( request == AndroidInGamePermissionsRequest.RequestPermissionResult.Success )
+        if( result == AndroidInGamePermissionsRequest.RequestPermissionResult.Success )
         {
             SignIn();
         }

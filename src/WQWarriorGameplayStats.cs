@@ -80,11 +80,11 @@ public class WQWarriorGameplayStats : MonoBehaviour
 		if(data.ApplyingActor == m_warrior)
 		{
 			WQGameplayAttributeModifier modifier = data.ModifierData;
-			bool isHitPointsDamageModifier = (modifier.AttributeType == WQGameplayAttributes.AttributeType.HitPoints);
+			bool isHitPointsModifier = (modifier.AttributeType == WQGameplayAttributes.AttributeType.HitPoints);
 			
 			// Only positive hit point modifiers applied by this warrior count as healing; damage
 			// modifiers are ignored.
-			if(isHitPointsDamageModifier && (modifier.Value > 0.0f))
+			if(isHitPointsModifier && (modifier.Value > 0.0f))
 			{
 				m_stats.AddDamageHealed(Mathf.RoundToInt(modifier.Value));
 			}
