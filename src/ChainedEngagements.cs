@@ -195,7 +195,7 @@ public class ChainedEngagements {
     }
 
     bool PassesRangeCheck(DungeonActor actor, WQChainedEngagementRangeCheck rangeCheck) {
-        if (MathsUtility.PassesEqualityTest((((actor as DungeonActor).PrimaryDevice as WQEngagmentDevice).Range), rangeCheck.RangeEqualityTestType, rangeCheck.RangeToTestAgainst) &&
+        if (MathsUtility.PassesEqualityTest((actor.PrimaryDevice as WQEngagmentDevice).Range, rangeCheck.RangeEqualityTestType, rangeCheck.RangeToTestAgainst) &&
             PassesRangeStatCheck(actor, rangeCheck)) {
             return true;
         }

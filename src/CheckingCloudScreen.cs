@@ -135,7 +135,7 @@ public class CheckingCloudScreen : MonoBehaviour
 				body,
 				ok,
 				cancel,
-				new Action( ()=> { SaveDataManager.DisableCloudSave(); }),
+				()=> { SaveDataManager.DisableCloudSave(); },
 				null
 		);
 		com.ootii.Messages.MessageDispatcher.SendMessage ( this, "MAP__SHOW_POPUP_TWO_BUTTONS", m_popupData, com.ootii.Messages.EnumMessageDelay.IMMEDIATE );

@@ -16,7 +16,7 @@ public class CombatAttacks : WeaponEffectStrikes {
 
     public CombatAttacks(EngagementData engagementData, List<CombatAttack> attacks, WeaponEffect weaponEffect, Action<EngagementData, bool> onAttackComplete) {
         m_attacks = attacks;
-        m_weaponData = (((engagementData.Device as WQEngagmentDevice).DeviceData as WQWeaponData));
+        m_weaponData = (engagementData.Device as WQEngagmentDevice).DeviceData as WQWeaponData;
         m_targets = engagementData.Targets;
         m_effectOffset = Vector3.zero;
         Action attackComplete = () => { onAttackComplete(engagementData, true); };

@@ -526,7 +526,7 @@ public class GameServicesController : Singleton<GameServicesController>
         // The three callbacks must be registered before any SignIn call below, because the sign-in
         // result is reported only through them.
         m_gameServices.Initialise(null, achievementData,
-            new System.Action(SignInSucceeded), new System.Action(SignInFailed), new System.Action(SignedOut));
+            SignInSucceeded, SignInFailed, SignedOut);
 
         bool initialisingSocialServices = false;
         // GAME_CENTER_AUTH_KEY is 1 only after a sign-in succeeded, so a player who signed in

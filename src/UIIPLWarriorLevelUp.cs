@@ -19,19 +19,19 @@ public class UIIPLWarriorLevelUp : InventoryBasePanel
 	{
 		// These child names must match the panel's child objects, or the fields below stay
 		// unusable.
-		GameObject level = base.gameObject.FindChild("Level");
+		GameObject level = gameObject.FindChild("Level");
 		m_level = level.GetComponent<TextMeshProUGUI>();
 
-		GameObject warriorName = base.gameObject.FindChild("CharacterName");
+		GameObject warriorName = gameObject.FindChild("CharacterName");
 		m_name = warriorName.GetComponent<TextMeshProUGUI>();
 
-		GameObject effect = base.gameObject.FindChild("Effect");
+		GameObject effect = gameObject.FindChild("Effect");
 		m_effect = effect.GetComponent<TextMeshProUGUI>();
 
-		GameObject portrait = base.gameObject.FindChild("Portrait");
+		GameObject portrait = gameObject.FindChild("Portrait");
 		m_portrait = portrait.GetComponent<Image>();
 
-		GameObject healthBar = base.gameObject.FindChild("HealthBar");
+		GameObject healthBar = gameObject.FindChild("HealthBar");
 		m_healthBar = healthBar.GetComponent<Slider>();
 	}
 

@@ -28,7 +28,7 @@ public class WQWarriorLevelUpEntry : BaseScriptableObject
 
 	public string BoostName
 	{
-		get { return I2.Loc.LocalizationManager.GetTermTranslation(m_localisedName.LocalisationId, true, 0, true, false, null, null); }
+		get { return I2.Loc.LocalizationManager.GetTermTranslation(m_localisedName.LocalisationId); }
 	}
 	
 	/// <summary>

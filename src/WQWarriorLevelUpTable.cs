@@ -52,7 +52,7 @@ public class WQWarriorLevelUpTable : BaseScriptableObject
 			// NOTE: this assumes that the first element in the lookup table is for the second level!
             for (int i = 0; i < targetLevel - 1; i++)
             {
-				xpRequiredForNext += m_xpRequiredForFirstLevelUp * Mathf.Pow(m_xpLevelUpMultiplier, (float)i);
+				xpRequiredForNext += m_xpRequiredForFirstLevelUp * Mathf.Pow(m_xpLevelUpMultiplier, i);
             }
 		}
 		

@@ -88,15 +88,5 @@ namespace I2.Loc
             if (cell.Length > 0 || row.Count > 0) { row.Add(cell.ToString()); rows.Add(row.ToArray()); }
             return rows;
         }
-
-        /// <summary>The full form: the right-to-left fixes and parameters change nothing in the shipped
-        /// languages; overrideLanguage, when set, is used instead of the current language.</summary>
-        public static string GetTermTranslation(string Term, bool FixForRTL, int maxLineLengthAtRTL, bool ignoreRTLnumbers, bool applyParameters, GameObject localParametersRoot, string overrideLanguage)
-        {
-            EnsureLoaded();
-            string current = s_current;
-            s_current = overrideLanguage ?? current;
-            try { return GetTranslation(Term); } finally { s_current = current; }
-        }
     }
 }
