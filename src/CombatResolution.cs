@@ -21,7 +21,7 @@ public class CombatResolution : EngagementResolution {
             attacks.Add(CreateAttack(data.Actor as WQActor, target, wqWeaponData));
         }
 
-        CombatAttacks combatAttacks = new CombatAttacks(data, attacks, weaponEffect, onEngagementComplete);
+        new CombatAttacks(data, attacks, weaponEffect, onEngagementComplete);
         
     }
 

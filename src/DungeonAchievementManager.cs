@@ -46,8 +46,7 @@ public class DungeonAchievementManager : UnityEngine.MonoBehaviour
         {
             // Matched by actor rather than by key, so the end message may carry a different
             // EngagementData object than the start did; only the first match is finished.
-            IEnumerable<KeyValuePair<EngagementData, AchievementEngagement>> engagementPairs = m_engagements.Where( pair => ( pair.Key.Actor == engagementData.Actor ) );
-            List<KeyValuePair<EngagementData, AchievementEngagement>> engagementPairsList = engagementPairs.ToList();
+            List<KeyValuePair<EngagementData, AchievementEngagement>> engagementPairsList = m_engagements.Where( pair => ( pair.Key.Actor == engagementData.Actor ) ).ToList();
             if( engagementPairsList.Count > 0 )
             {
                 AchievementEngagement engagement = engagementPairsList[0].Value;

@@ -352,8 +352,7 @@ public class GameServices_GooglePlay : IGameServices
                 {
                     // Reverses the hundredths scaling used when submitting floats; a stored 1235
                     // reads back as 12.35.
-                    float val = (s.LongScore / 100.0f);
-                    (l as Leaderboard<float>).Refresh(val);
+                    (l as Leaderboard<float>).Refresh(s.LongScore / 100.0f);
                 }
             }
         }

@@ -9,9 +9,7 @@ public static class MapRegionQuestManagerHelper
 	public static MapDungeonPointInstance AddDungeon (MapRegionDungeonManagerView view, MapDungeonPointDisplayData displayData, MapDungeonQuest.eDungeonType dungeonType)
 	{
 		var dungeonGO = view.SpawnDungeonPoint(displayData);
-		var dungeonInstance = new MapDungeonPointInstance(displayData, dungeonGO, dungeonType);
-
-		return dungeonInstance;
+		return new MapDungeonPointInstance(displayData, dungeonGO, dungeonType);
 	}
 
 	public static MapDungeonPointInstance AddDungeon (MapRegionDungeonManagerView view, string name, Vector3 location, bool isCompleted, MapDungeonQuest.eDungeonType dungeonType)

@@ -62,9 +62,7 @@ public class PreTitleMenu : MonoBehaviour
 
     void RequestPermissions()
     {
-        string permissionTitle = GET_ACCOUNTS_PERMISSION_TITLE;
-        string permissionDescription = GET_ACCOUNTS_PERMISSION_DESCRIPTION;
-        var request = new AndroidInGamePermissionsRequest(permissionTitle, permissionDescription, OnPermissionsResolved, AndroidInGamePermissionsRequest.ShowPopup, AN_Permission.GET_ACCOUNTS);
+        var request = new AndroidInGamePermissionsRequest(GET_ACCOUNTS_PERMISSION_TITLE, GET_ACCOUNTS_PERMISSION_DESCRIPTION, OnPermissionsResolved, AndroidInGamePermissionsRequest.ShowPopup, AN_Permission.GET_ACCOUNTS);
         request.StartRequestProcess();
     }
     /// <summary>

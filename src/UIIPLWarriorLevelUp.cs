@@ -19,20 +19,11 @@ public class UIIPLWarriorLevelUp : InventoryBasePanel
 	{
 		// These child names must match the panel's child objects, or the fields below stay
 		// unusable.
-		GameObject level = gameObject.FindChild("Level");
-		m_level = level.GetComponent<TextMeshProUGUI>();
-
-		GameObject warriorName = gameObject.FindChild("CharacterName");
-		m_name = warriorName.GetComponent<TextMeshProUGUI>();
-
-		GameObject effect = gameObject.FindChild("Effect");
-		m_effect = effect.GetComponent<TextMeshProUGUI>();
-
-		GameObject portrait = gameObject.FindChild("Portrait");
-		m_portrait = portrait.GetComponent<Image>();
-
-		GameObject healthBar = gameObject.FindChild("HealthBar");
-		m_healthBar = healthBar.GetComponent<Slider>();
+		m_level = gameObject.FindChild("Level").GetComponent<TextMeshProUGUI>();
+		m_name = gameObject.FindChild("CharacterName").GetComponent<TextMeshProUGUI>();
+		m_effect = gameObject.FindChild("Effect").GetComponent<TextMeshProUGUI>();
+		m_portrait = gameObject.FindChild("Portrait").GetComponent<Image>();
+		m_healthBar = gameObject.FindChild("HealthBar").GetComponent<Slider>();
 	}
 
 	/// <summary>

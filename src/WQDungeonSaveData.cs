@@ -110,7 +110,6 @@ public class WQDungeonEnemySaveDatas
         Func<string, WQActor> actorFromReferenceString
     )
     {
-        m_actors = actors;
         SetData(actors, dungeon, board, statusEffects, referenceStringForActor, actorFromReferenceString);
 
         // Pairs saved entries with actors.Enemies by index, so both lists must keep the same order

@@ -161,8 +161,7 @@ public class WQWarriorLevelUpTable : BaseScriptableObject
 		
         foreach (var usableChance in m_useableChances.Values)
         {
-			float chance = (float)usableChance;
-            m_totalBoostChance += chance;
+            m_totalBoostChance += usableChance;
         }
 	}
 

@@ -21,9 +21,7 @@ public class WarriorCharacterPreview : CharacterModelPreview
     private void LoadCharacterPreview(IMessage rmessage)
     {
         // A payload that is not a WQWarriorData arrives here as null and is passed on as such.
-        WQWarriorData DataWarrior = rmessage.Data as WQWarriorData;
-
-        LoadModelWithData(DataWarrior);
+        LoadModelWithData(rmessage.Data as WQWarriorData);
     }
 
     private void DestroyModel(IMessage rmessage)
