@@ -32,9 +32,8 @@ public class DungeonAudioController : MonoBehaviour {
 
     //-------------------------------------------------------------------------------------------------
     private void AddSoundGroups(IMessage message) {
-        // This creates Door, Select and Deselect from Audio/Dungeon/<name>. The bound 3 matches
-        // NumSoundGroups, which is a count, not a group.
-        for (int i = 0; i < 3; i++) {
+        // This creates Door, Select and Deselect from Audio/Dungeon/<name>.
+        for (int i = 0; i < (int)SoundGroup.NumSoundGroups; i++) {
             string name = ((SoundGroup)i).ToString();
             m_sounds.CreateSoundGroup(name, RESOURCES_DIRECTORY + "/" + name, BUS_NAME);
         }
@@ -77,8 +76,7 @@ public class DungeonAudioController : MonoBehaviour {
         Select,
         Deselect,
         /// <summary>
-        /// This is the count of groups. New groups go before it, and the loop bound in
-        /// AddSoundGroups must grow with it.
+        /// This is the count of groups. New groups go before it.
         /// </summary>
         NumSoundGroups
     };

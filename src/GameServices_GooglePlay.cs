@@ -132,7 +132,7 @@ public class GameServices_GooglePlay : IGameServices
     {
         if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
         {
-            // Floats are stored as hundredths because this call takes a whole number; 12.345
+            // Floats are stored as hundredths because this call takes a whole number; 12.346
             // becomes 1235, and OnLeaderBoardsLoaded divides by 100 to read it back.
             SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.SubmitScoreById(leaderboardId, Mathf.RoundToInt(score * 100.0f), string.Empty);
         }

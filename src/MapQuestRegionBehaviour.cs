@@ -116,13 +116,13 @@ public class MapQuestRegionBehaviour : IMapQuestBehaviour
         // message below follows it.
         MessageDispatcher.SendMessage(UIClickCatcher.DISABLE_UI_CLICK, 0.0f);
 
-        // Looked up again after CompleteQuestAndSave, since completing and discovering can change
-        // which dungeon is closest.
         state.CurrentPlaceGO = state.QuestManager.GetClosestDungeon(currentLocation);
         state.DiscoverNewArea(discoveredArea.name);
         GameObject discoveredInterestPoint = state.RegionDiscoveryManager.GetInterestPointByName(discoveredArea.m_pointsOfInterest[0].name);
         state.RegionNavigationManager.TargetLoationObject = discoveredInterestPoint;
         state.CompleteQuestAndSave(false);
+        // Looked up again after CompleteQuestAndSave, since completing and discovering can change
+        // which dungeon is closest.
         state.CurrentPlaceGO = state.QuestManager.GetClosestDungeon(currentLocation);
 
         // The interest point named MD02 also triggers the side-panel button glow.
